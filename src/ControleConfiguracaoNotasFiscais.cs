@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using Telos.Server.Control;
-using Telos.Server.EventHandlers;
 using Telos.Server.Persistence;
 
 

@@ -2,10 +2,6 @@ using System;
 using Telos.Server.Persistence;
 using Telos.Server.Control;
 using OfficeManagerEntidade = PelsaZa.OfficeManager.Entidade;
-using OfficeManagerSv = PelsaZa.OfficeManager.ControleSv;
-using Telos.Core;
-using Telos.UnitOfWork;
-using Telos.Server.EventHandlers;
 using PelsaZa.SGE.Entidade;
 
 namespace PelsaZa.SGE.NotasFiscais.ControleSv

@@ -1,9 +1,5 @@
-using Telos.DynamicTalk;
-using Telos.Server.EventHandlers;
 using Telos.Server.Control;
-using Telos.Server.Exceptions;
 using Telos.Server.Persistence;
-using Telos.Server.Utilidades;
 using Telos.Collections;
 using PelsaZa.SGE.Entidade;
 using PelsaZa.OfficeManager.ControleGn;

@@ -1,0 +1,26 @@
+using Telos.Server.Persistence;
+
+namespace PelsaZa.SGE.Entidade
+{
+	/// <summary>
+	/// An invoice series of a configuration: outgoing ("S"), incoming ("E") or forest products
+	/// ("F"), with its next number.
+	/// </summary>
+	public class SerieNotaFiscal : TelosPersistentObject
+	{
+		public SerieNotaFiscal(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public ConfiguracaoNotasFiscais ConfiguracaoNotaFiscal { get { return Referencia<ConfiguracaoNotasFiscais>(); } set { Atribuir(value); } }
+		public string Serie { get { return Obter<string>(); } set { Atribuir(value); } }
+		public string EntradaSaida { get { return Obter<string>(); } set { Atribuir(value); } }
+		public int ProximoNumero { get { return Obter<int>(); } set { Atribuir(value); } }
+	}
+
+	public class SeriesNotasFiscais : TelosPersistentCollection<SerieNotaFiscal>
+	{
+		public SeriesNotasFiscais(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public void FilterByConfiguracaoNotaFiscal(params object[] argumentos) { Filtrar(argumentos); }
+		public void FilterByEntradaSaida(params object[] argumentos) { Filtrar(argumentos); }
+	}
+}
