@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text;
 
 using Telos.Server.Control;
-using Telos.Server.EventHandlers;
 using Telos.Server.Persistence;
 
 using PelsaZa.SGE.Entidade;

@@ -10,7 +10,6 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
     using PelsaZa.SGE.Siderurgia.Entidade;
     using PelsaZa.OfficeManager;
     using PelsaZa.OfficeManager.Entidade;
-    using Telos.Server.Services;
     using PelsaZa.OfficeManager.ControleGn;
 
     /// <summary>

@@ -1,12 +1,9 @@
 using System;
 using PelsaZa.OfficeManager.ControleGn;
 using PelsaZa.OfficeManager.Entidade;
-using PelsaZa.OfficeManager.EntidadeGn;
 using PelsaZa.SGE.ControleSv;
 using PelsaZa.SGE.Entidade;
-using PelsaZa.SGE.EntidadeSv;
 using Telos.Server.Persistence;
-using Telos.Server.EventHandlers;
 using System.Collections;
 using System.Data;
 using System.Globalization;

@@ -1,6 +1,5 @@
 using System;
 using Telos.Server.Persistence;
-using Telos.Server.EventHandlers;
 
 using PelsaZa.SGE.Entidade;
 using PelsaZa.OfficeManager.Entidade;

@@ -2,7 +2,6 @@ using System;
 using PelsaZa.SGE.Entidade;
 using PelsaZa.OfficeManager.Entidade;
 using PelsaZa.OfficeManager.ControleGn;
-using Telos.Server.EventHandlers;
 using Telos.Server.Persistence;
 using Telos.Server.Persistence.Sql;
 

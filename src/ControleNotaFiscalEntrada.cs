@@ -1,10 +1,7 @@
 using DefinicoesNotaFiscal = PelsaZa.SGE.NotasFiscais.DefinicoesGn;
 using OfficeManagerEntidade = PelsaZa.OfficeManager.Entidade;
-using Telos.Core;
 using Telos.Server.Control;
-using Telos.Server.EventHandlers;
 using Telos.Server.Persistence;
-using Telos.UnitOfWork;
 using PelsaZa.SGE.NotasFiscais.ControleSv;
 using PelsaZa.SGE.Entidade;
 using System.Data;

@@ -4,9 +4,7 @@ using System.Collections;
 
 using Telos.Server;
 using Telos.Context;
-using Telos.Server.Data;
 using Telos.Server.Control;
-using Telos.Server.Packets;
 using Telos.Server.Persistence;
 using Telos.Server.Persistence.Sql;
 using Telos.Collections;

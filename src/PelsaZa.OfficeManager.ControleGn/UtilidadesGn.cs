@@ -36,5 +36,19 @@ namespace PelsaZa.OfficeManager.ControleGn
 			}
 			return texto.ToString();
 		}
+
+		/// <summary>
+		/// A whole number in words, in the masculine ("um", "duzentos") or the feminine ("uma",
+		/// "duzentas").
+		/// </summary>
+		public static string NumeroPorExtenso(int numero, bool masculino)
+		{
+			string texto = ControleFormatos.NumeroPorExtenso(numero);
+			if (!masculino)
+			{
+				texto = (" " + texto + " ").Replace(" um ", " uma ").Replace(" dois ", " duas ").Replace("entos ", "entas ").Trim();
+			}
+			return texto;
+		}
 	}
 }

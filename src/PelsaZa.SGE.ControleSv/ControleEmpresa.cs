@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using PelsaZa.SGE.Entidade;
 using Telos.Server.Control;
 using Telos.Server.Persistence;
@@ -35,6 +36,31 @@ namespace PelsaZa.SGE.ControleSv
 				}
 				return this.empresaCorrente;
 			}
+		}
+
+		/// <summary>
+		/// The company's logo in a table of its own, "Logotipo", with one row.
+		/// </summary>
+		public DataTable ObterLogotipo(Empresa empresa)
+		{
+			DataTable logotipo = new DataTable("Logotipo");
+			logotipo.Columns.Add("Logotipo", typeof(byte[]));
+			logotipo.Rows.Add(empresa.Logotipo == null ? (object)DBNull.Value : empresa.Logotipo);
+			return logotipo;
+		}
+
+		/// <summary>
+		/// A set, not loaded, of the companies a report covers: every company of the group when
+		/// consolidacao is "S", else the current one.
+		/// </summary>
+		public Empresas ObterFiltroEmpresaComTratamentoConsolidacao(string consolidacao)
+		{
+			Empresas empresas = new Empresas(this.telosPb);
+			if (consolidacao != "S")
+			{
+				empresas.FilterByAutoId(this.EmpresaCorrente);
+			}
+			return empresas;
 		}
 	}
 }

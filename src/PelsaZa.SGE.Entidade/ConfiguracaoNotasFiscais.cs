@@ -3,7 +3,8 @@ using Telos.Server.Persistence;
 namespace PelsaZa.SGE.Entidade
 {
 	/// <summary>
-	/// A company's invoice settings.
+	/// A company's invoice settings: numbering, rounding, IPI, DANFE format and the defaults of
+	/// the agents' current-account movements.
 	/// </summary>
 	public class ConfiguracaoNotasFiscais : TelosPersistentObject
 	{
@@ -13,6 +14,11 @@ namespace PelsaZa.SGE.Entidade
 		public decimal ValorMaximoArredondamento { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public string NumeradorNFE { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string EmpresaContribuinteIPI { get { return Obter<string>(); } set { Atribuir(value); } }
+		public string CopiarObsCP { get { return Obter<string>(); } set { Atribuir(value); } }
+		public string CampoExtraNotasFiscais { get { return Obter<string>(); } set { Atribuir(value); } }
+		public int FormatoImpressaoDANFE { get { return Obter<int>(); } set { Atribuir(value); } }
+		public string TipoMovtoCCAgComDefault { get { return Obter<string>(); } set { Atribuir(value); } }
+		public string HistoricoMovtoCCAgComDefault { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
 
 	public class ConfiguracoesNotasFiscais : TelosPersistentCollection<ConfiguracaoNotasFiscais>

@@ -14,6 +14,8 @@ namespace PelsaZa.SGE.Entidade
 		public string Serie { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string EntradaSaida { get { return Obter<string>(); } set { Atribuir(value); } }
 		public int ProximoNumero { get { return Obter<int>(); } set { Atribuir(value); } }
+		public ModeloImpressaoNF ModeloImpressao { get { return Referencia<ModeloImpressaoNF>(); } set { Atribuir(value); } }
+		public const string ModeloImpressao_Name = "ModeloImpressao";
 	}
 
 	public class SeriesNotasFiscais : TelosPersistentCollection<SerieNotaFiscal>
@@ -22,5 +24,6 @@ namespace PelsaZa.SGE.Entidade
 
 		public void FilterByConfiguracaoNotaFiscal(params object[] argumentos) { Filtrar(argumentos); }
 		public void FilterByEntradaSaida(params object[] argumentos) { Filtrar(argumentos); }
+		public void SelectModeloImpressao(params object[] argumentos) { Selecionar(argumentos); }
 	}
 }

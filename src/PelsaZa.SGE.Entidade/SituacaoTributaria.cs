@@ -8,5 +8,7 @@ namespace PelsaZa.SGE.Entidade
 	public class SituacaoTributaria : TelosPersistentObject
 	{
 		public SituacaoTributaria(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public string Codigo { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
 }

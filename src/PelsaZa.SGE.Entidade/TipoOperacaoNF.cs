@@ -25,10 +25,21 @@ namespace PelsaZa.SGE.Entidade
 		public string NotaFiscalRemessaFaturamento { get { return Obter<string>(); } set { Atribuir(value); } }
 		public decimal AliquotaPIS { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public decimal AliquotaCOFINS { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public string Codigo { get { return Obter<string>(); } set { Atribuir(value); } }
+		public string Descricao { get { return Obter<string>(); } set { Atribuir(value); } }
+		public int FinalidadeEmissao { get { return Obter<int>(); } set { Atribuir(value); } }
 		public TipoDocumento TipoDocCP { get { return Referencia<TipoDocumento>(); } set { Atribuir(value); } }
 		public ModeloDocumentoFiscal TipoDocumentoEF { get { return Referencia<ModeloDocumentoFiscal>(); } set { Atribuir(value); } }
 		public SituacaoTributaria SituacaoTributariaA { get { return Referencia<SituacaoTributaria>(); } set { Atribuir(value); } }
 		public SituacaoTributaria SituacaoTributariaTabB { get { return Referencia<SituacaoTributaria>(); } set { Atribuir(value); } }
 		public SituacaoTributaria SituacaoTributariaIPI { get { return Referencia<SituacaoTributaria>(); } set { Atribuir(value); } }
+	}
+
+	public class TiposOperacoesNF : TelosPersistentCollection<TipoOperacaoNF>
+	{
+		public TiposOperacoesNF(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public void FilterByAutoId(params object[] argumentos) { Filtrar(argumentos); }
+		public void FilterByCaracterizaVenda(params object[] argumentos) { Filtrar(argumentos); }
 	}
 }

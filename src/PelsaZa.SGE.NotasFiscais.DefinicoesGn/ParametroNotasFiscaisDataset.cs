@@ -30,7 +30,7 @@ namespace PelsaZa.SGE.NotasFiscais.DefinicoesGn
 			get { return this.tabelaParametroInterno; }
 		}
 
-		public class ParametroNotasFiscaisDataTable : DataTable
+		public class ParametroNotasFiscaisDataTable : TabelaTipada<ParametroNotasFiscaisRow>
 		{
 			public ParametroNotasFiscaisDataTable() : base("ParametroNotasFiscais")
 			{
@@ -39,22 +39,12 @@ namespace PelsaZa.SGE.NotasFiscais.DefinicoesGn
 
 			public ParametroNotasFiscaisRow NewParametroNotasFiscaisRow()
 			{
-				return (ParametroNotasFiscaisRow)this.NewRow();
+				return this.NovaLinha();
 			}
 
 			public void AddParametroNotasFiscaisRow(ParametroNotasFiscaisRow linha)
 			{
 				this.Rows.Add(linha);
-			}
-
-			protected override DataRow NewRowFromBuilder(DataRowBuilder construtor)
-			{
-				return new ParametroNotasFiscaisRow(construtor);
-			}
-
-			protected override Type GetRowType()
-			{
-				return typeof(ParametroNotasFiscaisRow);
 			}
 		}
 
@@ -71,7 +61,7 @@ namespace PelsaZa.SGE.NotasFiscais.DefinicoesGn
 			}
 		}
 
-		public class ParametroInternoDataTable : DataTable
+		public class ParametroInternoDataTable : TabelaTipada<ParametroInternoRow>
 		{
 			public ParametroInternoDataTable() : base("ParametroInterno")
 			{
@@ -81,22 +71,12 @@ namespace PelsaZa.SGE.NotasFiscais.DefinicoesGn
 
 			public ParametroInternoRow NewParametroInternoRow()
 			{
-				return (ParametroInternoRow)this.NewRow();
+				return this.NovaLinha();
 			}
 
 			public void AddParametroInternoRow(ParametroInternoRow linha)
 			{
 				this.Rows.Add(linha);
-			}
-
-			protected override DataRow NewRowFromBuilder(DataRowBuilder construtor)
-			{
-				return new ParametroInternoRow(construtor);
-			}
-
-			protected override Type GetRowType()
-			{
-				return typeof(ParametroInternoRow);
 			}
 		}
 

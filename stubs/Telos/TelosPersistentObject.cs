@@ -35,6 +35,8 @@ namespace Telos.Server.Persistence
 
 	public abstract class TelosPersistentObject : TelosPersistent
 	{
+		public const string AutoId_Name = TelosMetaDef.Chave;
+
 		private DataRow linha;
 		// The whole row, read when linha came from a set that did not select the column asked for.
 		private DataRow linhaCompleta;

@@ -1,0 +1,20 @@
+using Telos.Server.Persistence;
+
+namespace PelsaZa.SGE.Entidade
+{
+	/// <summary>
+	/// An account of the chart of accounts.
+	/// </summary>
+	public class ContaContabil : TelosPersistentObject
+	{
+		public ContaContabil(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public string CodigoReduzido { get { return Obter<string>(); } set { Atribuir(value); } }
+		public string Descricao { get { return Obter<string>(); } set { Atribuir(value); } }
+	}
+
+	public class ContasContabeis : TelosPersistentCollection<ContaContabil>
+	{
+		public ContasContabeis(TelosPersistenceBroker tpb) : base(tpb) { }
+	}
+}

@@ -1,0 +1,22 @@
+using Telos.Server.Persistence;
+
+namespace PelsaZa.SGE.Entidade
+{
+	/// <summary>
+	/// A service item of a purchase order.
+	/// </summary>
+	public class ItemServicoOrdemCompra : TelosPersistentObject
+	{
+		public ItemServicoOrdemCompra(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public string Codigo { get { return Obter<string>(); } set { Atribuir(value); } }
+		public decimal QuantidadePendente { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public decimal QuantidadeRecebida { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public OrdemCompra OrdemCompra { get { return Referencia<OrdemCompra>(); } set { Atribuir(value); } }
+	}
+
+	public class ItensServicoOrdemCompra : TelosPersistentCollection<ItemServicoOrdemCompra>
+	{
+		public ItensServicoOrdemCompra(TelosPersistenceBroker tpb) : base(tpb) { }
+	}
+}

@@ -1,0 +1,24 @@
+using Telos.Server.Persistence;
+
+namespace PelsaZa.SGE.Entidade
+{
+	/// <summary>
+	/// A results (apuração) pre-entry of a receivable: its share of an invoice pre-entry.
+	/// </summary>
+	public class PreLancCRApuracao : TelosPersistentObject
+	{
+		public PreLancCRApuracao(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public DocumentosReceber DocumentoApuracao { get { return Referencia<DocumentosReceber>(); } set { Atribuir(value); } }
+		public ContaApuracao ContaApuracao { get { return Referencia<ContaApuracao>(); } set { Atribuir(value); } }
+		public CentroApuracao CentroApuracao { get { return Referencia<CentroApuracao>(); } set { Atribuir(value); } }
+		public string FiltroEmpresa { get { return Obter<string>(); } set { Atribuir(value); } }
+		public decimal Valor { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public string Historico { get { return Obter<string>(); } set { Atribuir(value); } }
+	}
+
+	public class PreLancsCRApuracao : TelosPersistentCollection<PreLancCRApuracao>
+	{
+		public PreLancsCRApuracao(TelosPersistenceBroker tpb) : base(tpb) { }
+	}
+}

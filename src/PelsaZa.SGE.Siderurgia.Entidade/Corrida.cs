@@ -1,0 +1,17 @@
+using Telos.Server.Persistence;
+
+namespace PelsaZa.SGE.Siderurgia.Entidade
+{
+	/// <summary>
+	/// A heat of the furnace, whose production attends sales orders.
+	/// </summary>
+	public class Corrida : TelosPersistentObject
+	{
+		public Corrida(TelosPersistenceBroker tpb) : base(tpb) { }
+	}
+
+	public class Corridas : TelosPersistentCollection<Corrida>
+	{
+		public Corridas(TelosPersistenceBroker tpb) : base(tpb) { }
+	}
+}
