@@ -209,7 +209,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			itemNFSProduto.SelectQuantidade("ItemQuantidade");
 			itemNFSProduto.SelectValorIPI("ItemValorIPI");
 			itemNFSProduto.SelectValorUnitario("ItemValorUnitario");
-			itemNFSProduto.SelectValorTotal("itemValorTotal");
+			itemNFSProduto.SelectValorTotal("ItemValorTotal");
 			itemNFSProduto.FilterByMaterialItem(TELOS_JOIN_TYPE.LEFT_JOIN, material);
 			itemNFSProduto.FilterByNFSItem(notaFiscalSaida);
 			itemNFSProduto.FilterByUnidadeItem(unidade);

@@ -350,7 +350,10 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				{		
 					// Vai guardando os valores anteriores enquanto não muda o grupo;
 					// quando for diferente, insere linha na tabela
-					if(itensNFS[i].MaterialItem.Grupo.Descricao != string.Empty)
+					valorTotal += itensNFS[i].ValorTotal;
+					valorTotalICMS += itensNFS[i].ValorICMS;
+					valorTotalIPI += itensNFS[i].ValorIPI;
+					if(i == cnt - 1 || itensNFS[i].MaterialItem.Grupo.Descricao != itensNFS[i + 1].MaterialItem.Grupo.Descricao)
 					{
 						DataRow row = dataTable.NewRow();
 						row.BeginEdit();	
@@ -369,10 +372,6 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 						valorTotalICMS = 0;
 						valorTotalIPI = 0;	
 					}
-
-					valorTotal += itensNFS[i].ValorTotal;
-					valorTotalICMS += itensNFS[i].ValorICMS;
-					valorTotalIPI += itensNFS[i].ValorIPI;
 				}
 				
 				// Por material ?
@@ -1385,7 +1384,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				DataRow newRow = tableTemp.NewRow();
 				newRow["DataEmissao"] = item.NFSItem.DataEmissao;
 				newRow["BaseCalculo"] = item.BaseCalculoICMS;
-				if (!item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial.Equals(null) && !item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial.Equals(""))
+				if (item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial != null && !item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial.Equals(""))
 				{
 					newRow["Cliente"] = item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial;
 				}
@@ -2001,6 +2000,10 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			{
 				notas.FilterByNumero(numeroDoc);
 			}
+			if(dataEmissaoInicial > DateTime.MinValue)
+				notas.FilterByDataEmissao(">=", dataEmissaoInicial);
+			if(dataEmissaoFinal > DateTime.MinValue)
+				notas.FilterByDataEmissao("<=", dataEmissaoFinal);
 
 			notas.SortByDataEmissao();
 			notas.SortByClienteNota();

@@ -11,6 +11,14 @@ namespace PelsaZa.SGE.Entidade
 
 		public string CodigoReduzido { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string Descricao { get { return Obter<string>(); } set { Atribuir(value); } }
+
+		/// <summary>
+		/// The account as the reports show it, e.g. "1101 - Estoque".
+		/// </summary>
+		public override string PsFormat()
+		{
+			return this.CodigoReduzido + " - " + this.Descricao;
+		}
 	}
 
 	public class ContasContabeis : TelosPersistentCollection<ContaContabil>

@@ -26,6 +26,14 @@ namespace PelsaZa.SGE.Entidade
 		public string ObsComplementar { get { return Obter<string>(); } set { Atribuir(value); } }
 		public bool Cancelado { get { return Obter<bool>(); } set { Atribuir(value); } }
 		public Compromissos ListaCompromissos { get { return Colecao<Compromissos>("DocumentoCompromisso"); } }
+
+		/// <summary>
+		/// The document as the reports show it: its number.
+		/// </summary>
+		public override string PsFormat()
+		{
+			return this.NumeroDocumento ?? string.Empty;
+		}
 	}
 
 	public class Documentos : TelosPersistentCollection<Documento>

@@ -14,6 +14,14 @@ namespace PelsaZa.SGE.Entidade
 		public string Descricao { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string Abreviatura { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string Modelo { get { return Obter<string>(); } set { Atribuir(value); } }
+
+		/// <summary>
+		/// The material as the reports show it: its description.
+		/// </summary>
+		public override string PsFormat()
+		{
+			return this.Descricao ?? string.Empty;
+		}
 	}
 
 	public class Materiais : TelosPersistentCollection<Material>

@@ -171,14 +171,14 @@ namespace Telos.Server.Persistence
 
 		/// <summary>
 		/// SortByX(), SortByX(descending) or SortByX(descending, priority): lower priorities
-		/// first, then in the order the sorts were asked for.
+		/// first (a sort given none has priority 0), then in the order the sorts were asked for.
 		/// </summary>
 		protected void Ordenar(object[] argumentos, [CallerMemberName] string metodo = null)
 		{
 			TelosOrdenacao ordenacao = new TelosOrdenacao();
 			ordenacao.Campo = this.Meta.NomeDe(metodo.Substring("SortBy".Length));
 			ordenacao.Decrescente = argumentos.Length > 0 && (bool)argumentos[0];
-			ordenacao.Prioridade = argumentos.Length > 1 ? Convert.ToInt32(argumentos[1]) : int.MaxValue;
+			ordenacao.Prioridade = argumentos.Length > 1 ? Convert.ToInt32(argumentos[1]) : 0;
 			ordenacao.Sequencia = System.Threading.Interlocked.Increment(ref sequenciaOrdenacao);
 			this.Ordenacoes.Add(ordenacao);
 		}
