@@ -433,7 +433,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 		{
 			// Files are written under the application's Bin\ArquivoEletronico folder, which must
 			// already exist, since Gerar does not create it.
-			ARQUIVO_ELETRONICO = string.Format("{0}Bin\\ArquivoEletronico\\", ((TelosApplicationContext)base.Thread.Session.Application).FullAppPath);
+			ARQUIVO_ELETRONICO = string.Format("{0}Bin/ArquivoEletronico/", ((TelosApplicationContext)base.Thread.Session.Application).FullAppPath);
 		}
 		#region Implementação das Regras de Negócio para a Construção da Nota Fiscal
 		#region Campos Auxiliares
