@@ -62,12 +62,12 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv {
 
 					decimal rateioSeguro = 0;
 
-					// An item whose NFEItem total is zero or less gets a share of 0, even when it
-					// is the last item, so the remainder is then not assigned to anyone.
-					if (itemNFEProduto.NFEItem.ValorTotal > 0) {
+					// An item whose invoice products total is zero or less gets a share of 0, even
+					// when it is the last item, so the remainder is then not assigned to anyone.
+					if (itemNFEProduto.NFEItem.ValorProdutos > 0) {
 						if (i < this._itens.ObjectsCount - 1) { // Se não for o último item, calcula o rateio. Do contrário, obtém a diferença (arredondamento)
-							// Example: item 30, NFEItem total 100, insurance 10 gives 3.
-							rateioSeguro = (itemNFEProduto.ValorTotal * valorSeguro) / itemNFEProduto.NFEItem.ValorTotal;
+							// Example: item 30, invoice products total 100, insurance 10 gives 3.
+							rateioSeguro = (itemNFEProduto.ValorTotal * valorSeguro) / itemNFEProduto.NFEItem.ValorProdutos;
 						}
 						else {
 							// Remainder absorbs rounding left by the earlier shares, e.g. 10 minus
