@@ -374,7 +374,10 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 		public void DesprocessarNotaFiscalSaida ( NotaFiscalSaida nfs, bool edicao )
 		{
 			if (nfs.Cancelada)
+			{
 				this.Thread.Exception.Raise( PACOTE_MENSAGENS_ERRO, 19);
+				throw new Exception(this.Thread.Exception.FullDescription);
+			}
 
 			DocumentosReceberNFS docsReceberNFS = new DocumentosReceberNFS ( base.telosPb );
 			docsReceberNFS.FilterByNFSOrigem(nfs);
@@ -798,7 +801,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 						// business days have been passed.
 						for (short dia = 1; dia <= docNFS.ClienteDocumento.DiasUteisVencimento; )
 						{
-							if (ate.DayOfWeek != DayOfWeek.Saturday && ate.DayOfWeek != DayOfWeek.Sunday && !dias.Contains(dia))
+							if (ate.DayOfWeek != DayOfWeek.Saturday && ate.DayOfWeek != DayOfWeek.Sunday && !dias.Contains((short)ate.Day))
 							{
 								dia ++;
 							}
@@ -884,6 +887,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 						nfs.ComissaoAgenteComercial * cpgm.ListaPacelas.CurrentObject.Percentual, 2);
 					valorRomaneioACalc = decimal.Round(
 						nfs.ComissaoCoordenador * cpgm.ListaPacelas.CurrentObject.Percentual, 2);
+					cpgm.ListaPacelas.MoveNext();
 				}
 
 				// Total de valores gerados e para comparar para as próximas parcelas.
@@ -1017,17 +1021,17 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 					docNFS.Update();
 
 					// Caso o A.C exista e a configuração deste esteja setada para gerar movimentos contabeis
-					if (nfs.AgenteComercialNota != null && nfs.TipoOperacaoNota.Comissao == "S")
+					if (i == 0 && nfs.AgenteComercialNota != null && nfs.TipoOperacaoNota.Comissao == "S")
 					{
                         // Agents paid at sale ("V") get one current-account movement for the whole
-                        // commission. It sits inside the per-installment loop.
+                        // commission, posted with the first installment.
                         if (nfs.AgenteComercialNota.ComissaoAgenteComercial == "V")
 						{
 							// Movimenta o caixa corrente do agente comercial
 							ControleAgenteComercial cAgCom = new ControleAgenteComercial( base.telosPb );
 							cAgCom.GerarMovimentoCCAgenteComercial(nfs.AgenteComercialNota,
 								confNotas.ConfiguracaoNotasFiscaisEmpresaCorrente.TipoMovtoCCAgComDefault,
-								nfs.ComissaoAgenteComercial, nfs.Numero.ToString() + "-" + nfs.Serie,
+								nfs.ComissaoAgenteComercial, nfs.EKey,
 								confNotas.ConfiguracaoNotasFiscaisEmpresaCorrente.HistoricoMovtoCCAgComDefault);
 						}
 
@@ -1039,7 +1043,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 									new ControleAgenteComercial( base.telosPb );
 								cAgCom.GerarMovimentoCCAgenteComercial(nfs.AgenteComercialNota.Coordenador,
 									confNotas.ConfiguracaoNotasFiscaisEmpresaCorrente.TipoMovtoCCAgComDefault,
-									nfs.ComissaoCoordenador, nfs.Numero.ToString() + "-" + nfs.Serie,
+									nfs.ComissaoCoordenador, nfs.EKey,
 									confNotas.ConfiguracaoNotasFiscaisEmpresaCorrente.HistoricoMovtoCCAgComDefault);
 							}
 						}
@@ -1312,10 +1316,10 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 		/// <param name="diaSemanaAlvo">Dia da semana no qual se deseja chegar.</param>
 		public int ObterDiferencaDiasSemana(DayOfWeek diaSemanaBase, int diaSemanaAlvo)
 		{
-			switch (diaSemanaAlvo)
+			switch ((int)diaSemanaBase)
 			{
 				case 1: //SEGUNDA
-					switch (diaSemanaBase)
+					switch ((DayOfWeek)diaSemanaAlvo)
 					{
 						case DayOfWeek.Monday: //SEGUNDA
 							{
@@ -1341,7 +1345,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 							return 0;
 					}
 				case 2: //TERÇA
-					switch (diaSemanaBase)
+					switch ((DayOfWeek)diaSemanaAlvo)
 					{
 						case DayOfWeek.Monday: //SEGUNDA
 							{
@@ -1367,7 +1371,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 							return 0;
 					}
 				case 3: //QUARTA
-					switch (diaSemanaBase)
+					switch ((DayOfWeek)diaSemanaAlvo)
 					{
 						case DayOfWeek.Monday: //SEGUNDA
 							{
@@ -1393,7 +1397,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 							return 0;
 					}
 				case 4: //QUINTA
-					switch (diaSemanaBase)
+					switch ((DayOfWeek)diaSemanaAlvo)
 					{
 						case DayOfWeek.Monday: //SEGUNDA
 							{
@@ -1419,7 +1423,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 							return 0;
 					}
 				case 5: //SEXTA
-					switch (diaSemanaBase)
+					switch ((DayOfWeek)diaSemanaAlvo)
 					{
 						case DayOfWeek.Monday: //SEGUNDA
 							{
@@ -1547,7 +1551,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 					if (itensProduto[i].ItemPedidoOrigem > 0)
 					{
 						ItemPedidoProduto itemPedido = new ItemPedidoProduto (base.telosPb);
-						itemPedido.AutoID = Convert.ToInt32(itensProduto.CurrentObject.ItemPedidoOrigem);
+						itemPedido.AutoID = Convert.ToInt32(itensProduto[i].ItemPedidoOrigem);
 						if (itemPedido.Exists())
 						{
 							itemPedido.Edit();
@@ -1576,7 +1580,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				for (int i=0; i < count; i++)
 				{
 					ItemPedidoServico itemPedido = new ItemPedidoServico (base.telosPb);
-					itemPedido.AutoID = Convert.ToInt32(itensServico.CurrentObject.ItemPedidoOrigem);
+					itemPedido.AutoID = Convert.ToInt32(itensServico[i].ItemPedidoOrigem);
 					if (itemPedido.Exists())
 					{
 						itemPedido.Edit();

@@ -210,7 +210,8 @@ CREATE TABLE ContaContabil (
 CREATE TABLE Corrida (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
-	TelosRgUs TEXT
+	TelosRgUs TEXT,
+	ItemPedidoCorrida INTEGER
 );
 
 CREATE TABLE CreditoDebitoComplementar (
@@ -688,6 +689,7 @@ CREATE TABLE ItemPedidoProduto (
 	TelosRgUs TEXT,
 	QtdFaturada NUMERIC,
 	QuantidadeFaturadaNF NUMERIC,
+	QuantidadeEntregue NUMERIC,
 	SituacaoFaturamentoItemPedido TEXT,
 	PedidoItem INTEGER,
 	ProdutoItem INTEGER,
@@ -725,7 +727,9 @@ CREATE TABLE Limite (
 CREATE TABLE Lote (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
-	TelosRgUs TEXT
+	TelosRgUs TEXT,
+	Saldo NUMERIC,
+	ItemPedidoLote INTEGER
 );
 
 CREATE TABLE Material (
@@ -1097,6 +1101,13 @@ CREATE TABLE PreLancamentoContabilNFE (
 	Valor NUMERIC,
 	ContaCredito INTEGER,
 	ContaDebito INTEGER
+);
+
+CREATE TABLE PreLancamentoContabilNFS (
+	AutoId INTEGER PRIMARY KEY,
+	TelosRgDt TEXT,
+	TelosRgUs TEXT,
+	NFSOrigem INTEGER
 );
 
 CREATE TABLE Recebimento (

@@ -1,4 +1,3 @@
-using System;
 using PelsaZa.SGE.Entidade;
 using Telos.Server.Control;
 using Telos.Server.Persistence;
@@ -14,9 +13,14 @@ namespace PelsaZa.SGE.Controladoria.Contabilidade.InterfaceSv
 		{
 		}
 
+		/// <summary>
+		/// Deletes the invoice's accounting pre-entries.
+		/// </summary>
 		public void DesfazerPreLancamentoContabil(NotaFiscalSaida nfs)
 		{
-			throw new NotImplementedException();
+			PreLancamentosContabeisNFS preLancamentos = new PreLancamentosContabeisNFS(this.telosPb);
+			preLancamentos.FilterByNFSOrigem(nfs);
+			preLancamentos.DeleteSet(false);
 		}
 	}
 }

@@ -12,6 +12,7 @@ namespace PelsaZa.SGE.Entidade
 		public int AutoID { get { return AutoId; } set { AutoId = value; } }
 		public decimal QtdFaturada { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public decimal QuantidadeFaturadaNF { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public decimal QuantidadeEntregue { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public string SituacaoFaturamentoItemPedido { get { return Obter<string>(); } set { Atribuir(value); } }
 		public Pedido PedidoItem { get { return Referencia<Pedido>(); } set { Atribuir(value); } }
 		public Material ProdutoItem { get { return Referencia<Material>(); } set { Atribuir(value); } }

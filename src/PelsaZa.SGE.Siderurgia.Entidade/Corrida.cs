@@ -1,3 +1,4 @@
+using PelsaZa.SGE.Entidade;
 using Telos.Server.Persistence;
 
 namespace PelsaZa.SGE.Siderurgia.Entidade
@@ -8,6 +9,8 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 	public class Corrida : TelosPersistentObject
 	{
 		public Corrida(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public ItemPedidoProduto ItemPedidoCorrida { get { return Referencia<ItemPedidoProduto>(); } set { Atribuir(value); } }
 	}
 
 	public class Corridas : TelosPersistentCollection<Corrida>

@@ -1,3 +1,4 @@
+using PelsaZa.SGE.Entidade;
 using Telos.Server.Persistence;
 
 namespace PelsaZa.SGE.Siderurgia.Entidade
@@ -8,6 +9,9 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 	public class Lote : TelosPersistentObject
 	{
 		public Lote(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public decimal Saldo { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public ItemPedidoProduto ItemPedidoLote { get { return Referencia<ItemPedidoProduto>(); } set { Atribuir(value); } }
 	}
 
 	public class Lotes : TelosPersistentCollection<Lote>

@@ -1,5 +1,5 @@
-using System;
 using PelsaZa.SGE.Entidade;
+using PelsaZa.SGE.Siderurgia.Entidade;
 using Telos.Server.Control;
 using Telos.Server.Persistence;
 
@@ -14,14 +14,35 @@ namespace PelsaZa.SGE.Siderurgia.Producao.ControleSv
 		{
 		}
 
+		/// <summary>
+		/// Takes off each lot's balance the quantity by which the lot attends the invoice's
+		/// product items.
+		/// </summary>
 		public void RetirarSaldoLote(NotaFiscalSaida nfs)
 		{
-			throw new NotImplementedException();
+			this.MovimentarSaldoLote(nfs, -1);
 		}
 
+		/// <summary>
+		/// Puts back on each lot's balance what RetirarSaldoLote took off for the invoice.
+		/// </summary>
 		public void RecolocarSaldoLote(NotaFiscalSaida nfs)
 		{
-			throw new NotImplementedException();
+			this.MovimentarSaldoLote(nfs, 1);
+		}
+
+		private void MovimentarSaldoLote(NotaFiscalSaida nfs, int sinal)
+		{
+			foreach (ItemNFSProduto itemNFS in nfs.NotaFiscalDoItem)
+			{
+				foreach (AtendimentoLote atendimento in itemNFS.AtendimentosDoItemLote)
+				{
+					Lote lote = atendimento.LoteAtendimento;
+					lote.Edit();
+					lote.Saldo += sinal * atendimento.QuantidadeAtendida;
+					lote.Update();
+				}
+			}
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using System;
+using PelsaZa.SGE.Entidade;
 using PelsaZa.SGE.Siderurgia.Entidade;
 using Telos.Server.Control;
 using Telos.Server.Persistence;
@@ -14,14 +14,32 @@ namespace PelsaZa.SGE.Siderurgia.Producao.ControleSv
 		{
 		}
 
+		/// <summary>
+		/// Posts the quantity as delivered on the sales order item the heat was made for; a
+		/// negative quantity undoes it. A heat made for no order posts nothing.
+		/// </summary>
 		public void BaixadePedido(Corrida corrida, decimal quantidade)
 		{
-			throw new NotImplementedException();
+			this.BaixarItemPedido(corrida.ItemPedidoCorrida, quantidade);
 		}
 
+		/// <summary>
+		/// The same for the sales order item the lot was made for.
+		/// </summary>
 		public void BaixadePedido(Lote lote, decimal quantidade)
 		{
-			throw new NotImplementedException();
+			this.BaixarItemPedido(lote.ItemPedidoLote, quantidade);
+		}
+
+		private void BaixarItemPedido(ItemPedidoProduto itemPedido, decimal quantidade)
+		{
+			if (itemPedido == null)
+			{
+				return;
+			}
+			itemPedido.Edit();
+			itemPedido.QuantidadeEntregue += quantidade;
+			itemPedido.Update();
 		}
 	}
 }
