@@ -295,7 +295,11 @@ CREATE TABLE DocumentoBaixa (
 CREATE TABLE DocumentoEstoque (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
-	TelosRgUs TEXT
+	TelosRgUs TEXT,
+	Tipo TEXT,
+	DataDocumento TEXT,
+	Historico TEXT,
+	Estornado INTEGER
 );
 
 CREATE TABLE DocumentoPagarNFE (
@@ -563,7 +567,11 @@ CREATE TABLE ItemDocumentoEstoque (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
 	TelosRgUs TEXT,
-	Documento INTEGER
+	Documento INTEGER,
+	MaterialItem INTEGER,
+	AlmoxarifadoItem INTEGER,
+	Quantidade NUMERIC,
+	Valor NUMERIC
 );
 
 CREATE TABLE ItemNFEProduto (
@@ -642,6 +650,7 @@ CREATE TABLE ItemNFSProduto (
 	ValorSubstituicaoTributaria NUMERIC,
 	ValorTotal NUMERIC,
 	ValorUnitario NUMERIC,
+	AlmoxarifadoItem INTEGER,
 	CFOPItem INTEGER,
 	ClassificacaoFiscalItem INTEGER,
 	MaterialItem INTEGER,
@@ -1148,6 +1157,17 @@ CREATE TABLE Responsavel (
 	TelosRgUs TEXT,
 	Codigo TEXT,
 	Nome TEXT
+);
+
+CREATE TABLE SaldoEstoque (
+	AutoId INTEGER PRIMARY KEY,
+	TelosRgDt TEXT,
+	TelosRgUs TEXT,
+	MaterialSaldo INTEGER,
+	AlmoxarifadoSaldo INTEGER,
+	Quantidade NUMERIC,
+	ValorTotal NUMERIC,
+	CustoMedio NUMERIC
 );
 
 CREATE TABLE SerieNotaFiscal (

@@ -10,6 +10,11 @@ namespace PelsaZa.SGE.Entidade
 	public class DocumentoEstoque : TelosPersistentObject
 	{
 		public DocumentoEstoque(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public string Tipo { get { return Obter<string>(); } set { Atribuir(value); } }
+		public DateTime DataDocumento { get { return Obter<DateTime>(); } set { Atribuir(value); } }
+		public string Historico { get { return Obter<string>(); } set { Atribuir(value); } }
+		public bool Estornado { get { return Obter<bool>(); } set { Atribuir(value); } }
 	}
 
 	public class DocumentosEstoque : TelosPersistentCollection<DocumentoEstoque>

@@ -32,6 +32,7 @@ namespace PelsaZa.SGE.Entidade
 		public decimal ValorSubstituicaoTributaria { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public decimal ValorTotal { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public decimal ValorUnitario { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public Almoxarifado AlmoxarifadoItem { get { return Referencia<Almoxarifado>(); } set { Atribuir(value); } }
 		public CFOp CFOPItem { get { return Referencia<CFOp>(); } set { Atribuir(value); } }
 		public ClassificacaoFiscal ClassificacaoFiscalItem { get { return Referencia<ClassificacaoFiscal>(); } set { Atribuir(value); } }
 		public Material MaterialItem { get { return Referencia<Material>(); } set { Atribuir(value); } }
