@@ -210,7 +210,8 @@ CREATE TABLE ContaContabil (
 CREATE TABLE Corrida (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
-	TelosRgUs TEXT
+	TelosRgUs TEXT,
+	ItemPedidoCorrida INTEGER
 );
 
 CREATE TABLE CreditoDebitoComplementar (
@@ -295,7 +296,11 @@ CREATE TABLE DocumentoBaixa (
 CREATE TABLE DocumentoEstoque (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
-	TelosRgUs TEXT
+	TelosRgUs TEXT,
+	Tipo TEXT,
+	DataDocumento TEXT,
+	Historico TEXT,
+	Estornado INTEGER
 );
 
 CREATE TABLE DocumentoPagarNFE (
@@ -563,7 +568,11 @@ CREATE TABLE ItemDocumentoEstoque (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
 	TelosRgUs TEXT,
-	Documento INTEGER
+	Documento INTEGER,
+	MaterialItem INTEGER,
+	AlmoxarifadoItem INTEGER,
+	Quantidade NUMERIC,
+	Valor NUMERIC
 );
 
 CREATE TABLE ItemNFEProduto (
@@ -642,6 +651,7 @@ CREATE TABLE ItemNFSProduto (
 	ValorSubstituicaoTributaria NUMERIC,
 	ValorTotal NUMERIC,
 	ValorUnitario NUMERIC,
+	AlmoxarifadoItem INTEGER,
 	CFOPItem INTEGER,
 	ClassificacaoFiscalItem INTEGER,
 	MaterialItem INTEGER,
@@ -688,6 +698,7 @@ CREATE TABLE ItemPedidoProduto (
 	TelosRgUs TEXT,
 	QtdFaturada NUMERIC,
 	QuantidadeFaturadaNF NUMERIC,
+	QuantidadeEntregue NUMERIC,
 	SituacaoFaturamentoItemPedido TEXT,
 	PedidoItem INTEGER,
 	ProdutoItem INTEGER,
@@ -725,7 +736,9 @@ CREATE TABLE Limite (
 CREATE TABLE Lote (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
-	TelosRgUs TEXT
+	TelosRgUs TEXT,
+	Saldo NUMERIC,
+	ItemPedidoLote INTEGER
 );
 
 CREATE TABLE Material (
@@ -1099,6 +1112,13 @@ CREATE TABLE PreLancamentoContabilNFE (
 	ContaDebito INTEGER
 );
 
+CREATE TABLE PreLancamentoContabilNFS (
+	AutoId INTEGER PRIMARY KEY,
+	TelosRgDt TEXT,
+	TelosRgUs TEXT,
+	NFSOrigem INTEGER
+);
+
 CREATE TABLE Recebimento (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
@@ -1148,6 +1168,17 @@ CREATE TABLE Responsavel (
 	TelosRgUs TEXT,
 	Codigo TEXT,
 	Nome TEXT
+);
+
+CREATE TABLE SaldoEstoque (
+	AutoId INTEGER PRIMARY KEY,
+	TelosRgDt TEXT,
+	TelosRgUs TEXT,
+	MaterialSaldo INTEGER,
+	AlmoxarifadoSaldo INTEGER,
+	Quantidade NUMERIC,
+	ValorTotal NUMERIC,
+	CustoMedio NUMERIC
 );
 
 CREATE TABLE SerieNotaFiscal (
