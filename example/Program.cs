@@ -178,8 +178,14 @@ namespace NotasFiscais
 			}
 			if (typeof(TelosPersistentObject).IsAssignableFrom(tipo))
 			{
+				// An AutoId of 0 stands for no entity (null).
+				int autoId = int.Parse(texto, CultureInfo.InvariantCulture);
+				if (autoId == 0)
+				{
+					return null;
+				}
 				TelosPersistentObject entidade = (TelosPersistentObject)Activator.CreateInstance(tipo, tpb);
-				entidade.Load(int.Parse(texto, CultureInfo.InvariantCulture));
+				entidade.Load(autoId);
 				return entidade;
 			}
 			if (typeof(Hashtable).IsAssignableFrom(tipo))
