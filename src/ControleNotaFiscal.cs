@@ -137,6 +137,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 							// only once, even when several items point to it.
 							int idOrdem = produtoOrdemCompra.OrdemCompra.AutoId;
 							produtoOrdemCompra.Update(true);
+							itensProdNota[i].Update();
 							if (!listaOrdensCompraParaAtualizar.Contains(idOrdem))
 								listaOrdensCompraParaAtualizar.Add(idOrdem);
 						}
@@ -174,6 +175,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 							}
 							int idOrdem = servicoOrdemCompra.OrdemCompra.AutoId;
 							servicoOrdemCompra.Update();
+							itensServicoNota[i].Update();
 							if (!listaOrdensCompraParaAtualizar.Contains(idOrdem))
 								listaOrdensCompraParaAtualizar.Add(idOrdem);
 						}

@@ -688,6 +688,7 @@ CREATE TABLE ItemOrdemCompra (
 	Codigo TEXT,
 	QuantidadePendente NUMERIC,
 	QuantidadeRecebida NUMERIC,
+	ValorUnitario NUMERIC,
 	OrdemCompra INTEGER
 );
 
@@ -719,6 +720,7 @@ CREATE TABLE ItemServicoOrdemCompra (
 	Codigo TEXT,
 	QuantidadePendente NUMERIC,
 	QuantidadeRecebida NUMERIC,
+	ValorUnitario NUMERIC,
 	OrdemCompra INTEGER
 );
 
@@ -957,7 +959,9 @@ CREATE TABLE OrdemCompra (
 	TelosRgDt TEXT,
 	TelosRgUs TEXT,
 	Numero INTEGER,
-	Autorizante INTEGER
+	Autorizante INTEGER,
+	CondicaoPagamentoOrdem INTEGER,
+	DataEntrega TEXT
 );
 
 CREATE TABLE Pais (
@@ -1106,6 +1110,16 @@ CREATE TABLE PreLancamentoContabilNFE (
 	Valor NUMERIC,
 	ContaCredito INTEGER,
 	ContaDebito INTEGER
+);
+
+CREATE TABLE PrevisaoPagamento (
+	AutoId INTEGER PRIMARY KEY,
+	TelosRgDt TEXT,
+	TelosRgUs TEXT,
+	OrdemCompraPrevisao INTEGER,
+	Parcela INTEGER,
+	DataPrevisao TEXT,
+	Valor NUMERIC
 );
 
 CREATE TABLE Recebimento (

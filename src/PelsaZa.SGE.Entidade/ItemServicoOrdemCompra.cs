@@ -12,11 +12,14 @@ namespace PelsaZa.SGE.Entidade
 		public string Codigo { get { return Obter<string>(); } set { Atribuir(value); } }
 		public decimal QuantidadePendente { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public decimal QuantidadeRecebida { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public decimal ValorUnitario { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public OrdemCompra OrdemCompra { get { return Referencia<OrdemCompra>(); } set { Atribuir(value); } }
 	}
 
 	public class ItensServicoOrdemCompra : TelosPersistentCollection<ItemServicoOrdemCompra>
 	{
 		public ItensServicoOrdemCompra(TelosPersistenceBroker tpb) : base(tpb) { }
+
+		public void FilterByOrdemCompra(params object[] argumentos) { Filtrar(argumentos); }
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using Telos.Server.Persistence;
 
 namespace PelsaZa.SGE.Entidade
@@ -11,6 +12,8 @@ namespace PelsaZa.SGE.Entidade
 
 		public int Numero { get { return Obter<int>(); } set { Atribuir(value); } }
 		public Responsavel Autorizante { get { return Referencia<Responsavel>(); } set { Atribuir(value); } }
+		public CondicaoPagamento CondicaoPagamentoOrdem { get { return Referencia<CondicaoPagamento>(); } set { Atribuir(value); } }
+		public DateTime DataEntrega { get { return Obter<DateTime>(); } set { Atribuir(value); } }
 	}
 
 	public class OrdensCompra : TelosPersistentCollection<OrdemCompra>

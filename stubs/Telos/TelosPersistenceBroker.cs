@@ -21,6 +21,10 @@ namespace Telos.Server.Persistence
 		{
 			this.conexao = conexao;
 			this.thread = new TelosThread(sessao);
+			// Before the first BeginTransaction there is a closed transaction, whose Commit and
+			// RollBack do nothing, as callers roll back on errors raised before they began one.
+			this.transacao = new TelosTransaction(null);
+			this.transacao.Encerrada = true;
 		}
 
 		public TelosThread Thread

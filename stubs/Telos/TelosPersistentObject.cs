@@ -313,17 +313,25 @@ namespace Telos.Server.Persistence
 		}
 
 		/// <summary>
-		/// Makes this object a new record, keeping the values set so far.
+		/// Makes this object a new record, keeping the values set since it was last loaded or
+		/// saved: an object saved and reused for the next record starts blank.
 		/// </summary>
 		public void CreateNew()
 		{
 			DataRow nova = this.NovaLinha();
 			foreach (string nome in this.Meta.Colunas)
 			{
-				if (nome != TelosMetaDef.Chave && nome != "TelosRgDt" && nome != "TelosRgUs")
+				if (nome != TelosMetaDef.Chave && nome != "TelosRgDt" && nome != "TelosRgUs" && this.alterados.ContainsKey(nome))
 				{
 					DataRow origem = this.LinhaCom(nome);
 					nova[nome] = origem == null ? DBNull.Value : origem[nome];
+				}
+			}
+			foreach (string nome in new List<string>(this.referencias.Keys))
+			{
+				if (!this.alterados.ContainsKey(nome))
+				{
+					this.referencias.Remove(nome);
 				}
 			}
 			this.linha = nova;
