@@ -689,6 +689,7 @@ CREATE TABLE ItemOrdemCompra (
 	Codigo TEXT,
 	QuantidadePendente NUMERIC,
 	QuantidadeRecebida NUMERIC,
+	ValorUnitario NUMERIC,
 	OrdemCompra INTEGER
 );
 
@@ -721,6 +722,7 @@ CREATE TABLE ItemServicoOrdemCompra (
 	Codigo TEXT,
 	QuantidadePendente NUMERIC,
 	QuantidadeRecebida NUMERIC,
+	ValorUnitario NUMERIC,
 	OrdemCompra INTEGER
 );
 
@@ -961,7 +963,9 @@ CREATE TABLE OrdemCompra (
 	TelosRgDt TEXT,
 	TelosRgUs TEXT,
 	Numero INTEGER,
-	Autorizante INTEGER
+	Autorizante INTEGER,
+	CondicaoPagamentoOrdem INTEGER,
+	DataEntrega TEXT
 );
 
 CREATE TABLE Pais (
@@ -1117,6 +1121,14 @@ CREATE TABLE PreLancamentoContabilNFS (
 	TelosRgDt TEXT,
 	TelosRgUs TEXT,
 	NFSOrigem INTEGER
+CREATE TABLE PrevisaoPagamento (
+	AutoId INTEGER PRIMARY KEY,
+	TelosRgDt TEXT,
+	TelosRgUs TEXT,
+	OrdemCompraPrevisao INTEGER,
+	Parcela INTEGER,
+	DataPrevisao TEXT,
+	Valor NUMERIC
 );
 
 CREATE TABLE Recebimento (
