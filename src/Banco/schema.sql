@@ -1121,6 +1121,8 @@ CREATE TABLE PreLancamentoContabilNFS (
 	TelosRgDt TEXT,
 	TelosRgUs TEXT,
 	NFSOrigem INTEGER
+);
+
 CREATE TABLE PrevisaoPagamento (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
