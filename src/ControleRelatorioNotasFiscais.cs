@@ -1384,7 +1384,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				DataRow newRow = tableTemp.NewRow();
 				newRow["DataEmissao"] = item.NFSItem.DataEmissao;
 				newRow["BaseCalculo"] = item.BaseCalculoICMS;
-				if (item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial != null && !item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial.Equals(""))
+				if (!item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial.Equals(null) && !item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial.Equals(""))
 				{
 					newRow["Cliente"] = item.NFSItem.ClienteNota.PessoaCliente.RazaoSocial;
 				}

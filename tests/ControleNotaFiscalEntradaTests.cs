@@ -164,7 +164,7 @@ namespace NotasFiscais.Testes
 				Assert.Equal("1/0", Linha(ambiente, "SELECT Estornado || '/' || (SELECT COUNT(*) FROM RelacaoItemEstoqueItemNFE) FROM DocumentoEstoque"));
 				Assert.Equal(DBNull.Value, ambiente.Valor("SELECT NFGerada FROM Ticket"));
 				Assert.Equal(12L, ambiente.Valor("SELECT AutoId FROM ReplicaDadosFiscaisTicket WHERE NFEntrada = 1"));
-				Assert.Equal("/", Linha(ambiente, "SELECT IFNULL(p.ItemOrdemCompraNota, '') || '/' || IFNULL(s.ItemOrdemCompraNota, '') FROM ItemNFEProduto p, ItemNFEServico s WHERE p.AutoId = 1"));
+				Assert.Equal(0L, ambiente.Valor("SELECT (SELECT COUNT(*) FROM ItemNFEProduto WHERE NFEItem = 1) + (SELECT COUNT(*) FROM ItemNFEServico WHERE NFSItem = 1)"));
 			}
 		}
 

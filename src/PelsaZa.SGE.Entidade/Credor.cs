@@ -15,6 +15,14 @@ namespace PelsaZa.SGE.Entidade
 		public ModeloImpressaoNF ModeloImpressaoNFEntrada { get { return Referencia<ModeloImpressaoNF>(); } set { Atribuir(value); } }
 		public int Codigo { get { return Obter<int>(); } set { Atribuir(value); } }
 		public string NaturezaPadrao { get { return Obter<string>(); } set { Atribuir(value); } }
+
+		/// <summary>
+		/// The creditor as the listings show it: its person's name.
+		/// </summary>
+		public override string PsFormat()
+		{
+			return this.PessoaCredor == null ? this.EKey : this.PessoaCredor.Nome;
+		}
 	}
 
 	public class Credores : TelosPersistentCollection<Credor>

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 
@@ -134,7 +135,8 @@ namespace Telos.Server.Persistence
 			object valor = this.Ler(nome);
 			if (valor is DBNull)
 			{
-				return default(T);
+				// A NULL text reads as empty, as the callers call its methods directly.
+				return typeof(T) == typeof(string) ? (T)(object)string.Empty : default(T);
 			}
 			if (typeof(T).IsEnum)
 			{
@@ -395,8 +397,19 @@ namespace Telos.Server.Persistence
 			this.Update();
 		}
 
+		/// <summary>
+		/// Deletes the record and, first, the records of its child sets (its collection
+		/// properties), which belong to it.
+		/// </summary>
 		public void Delete()
 		{
+			foreach (PropertyInfo propriedade in this.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (typeof(TelosPersistentCollection).IsAssignableFrom(propriedade.PropertyType))
+				{
+					((TelosPersistentCollection)propriedade.GetValue(this)).DeleteSet(false);
+				}
+			}
 			this.telosPb.Executar("DELETE FROM " + this.Meta.TableName + " WHERE " + TelosMetaDef.Chave + " = @p0", new List<object>(new object[] { this.AutoId }));
 			this.persistente = false;
 			this.pendente = false;
