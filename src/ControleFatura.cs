@@ -121,7 +121,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
             }
             int linhaAtual = 0;
             //já no formato de impressão do html
-            String retorno = "<html><head><!--@page {size: " + modelo.Altura + "cm " + modelo.Largura +
+            String retorno = "<html><head><style><!--@page {size: " + modelo.Altura + "cm " + modelo.Largura +
                 "cm}--></style><title>Fatura</title></head><body><font style='font-family:Courier New; font-size:"
                 + modelo.TamanhoFonte + "px'><pre>";
             //coloca os fields na ordem
@@ -313,9 +313,9 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                     }
                     if (texto != "")//insere o texto na linha
                     {
-                        // Same alignment rule as above: right-aligned text ends at column CI - 1,
-                        // and it falls back to left alignment if there is not enough room.
-                        int inicioTexto = pos.CI - 1 - texto.Length;
+                        // Right-aligned text ends at column CF; it falls back to left alignment
+                        // from CI if there is not enough room.
+                        int inicioTexto = pos.CF - texto.Length;
                         if (inicioTexto < 0) alinhamentoDireita = false;
 
                         if (alinhamentoDireita)

@@ -30,14 +30,14 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv {
 
 		public ControleImpressaoFatura(TelosPersistenceBroker tpb, Fatura fatura) : base (tpb) {
 			this._faturaCorrente	= fatura;
-			this.arquivoXML    = Path.Combine(@"Bin\ModelosImpressao\", @"FATURAXML.xml");
+			this.arquivoXML    = Path.Combine(@"Bin/ModelosImpressao/", @"FATURAXML.xml");
 		}
 
 		public ControleImpressaoFatura(TelosPersistenceBroker tpb, Fatura fatura, DocumentosReceber duplicata) : base (tpb) {
 			this._faturaCorrente	= fatura;
 			this._documentoCorrente = duplicata;
 			
-			this.arquivoXML    = Path.Combine(@"Bin\ModelosImpressao\", @"FATURAXML.xml");
+			this.arquivoXML    = Path.Combine(@"Bin/ModelosImpressao/", @"FATURAXML.xml");
 		}
 		#endregion
 

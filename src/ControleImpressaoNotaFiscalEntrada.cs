@@ -28,14 +28,14 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                 _notaFiscal = notaFiscal;
             // The template name is resolved relative to the working directory under the print
             // model folder.
-            this.arquivoXML = Path.Combine("Bin\\ModelosImpressao\\", arquivoXML);
+            this.arquivoXML = Path.Combine("Bin/ModelosImpressao/", arquivoXML);
         }
 
         public ControleImpressaoNotaFiscalEntrada(TelosPersistenceBroker tpb, string arquivoXML, NotaFiscalEntrada notaFiscalEntrada)
             : base(tpb)
         {
             _notaFiscal = notaFiscalEntrada;
-            this.arquivoXML = Path.Combine("Bin\\ModelosImpressao\\", arquivoXML);
+            this.arquivoXML = Path.Combine("Bin/ModelosImpressao/", arquivoXML);
         }
         #endregion
 

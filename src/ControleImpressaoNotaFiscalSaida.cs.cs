@@ -61,7 +61,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
             //------------------------------------------------------------------
 
             //Montar o nome do arquivo (xsl ou xml).
-            this.arquivoXML = Path.Combine(@"Bin\ModelosImpressao\", arquivoXML);
+            this.arquivoXML = Path.Combine(@"Bin/ModelosImpressao/", arquivoXML);
         }
 		/// <summary>
 		/// Construtor da classe
@@ -86,7 +86,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
             // the invoice's list.
             this._notaFiscal = notaFiscalSaida;
 			this._documentoReceber = documentoReceber;
-            this.arquivoXML = Path.Combine(@"Bin\ModelosImpressao\", arquivoXML);
+            this.arquivoXML = Path.Combine(@"Bin/ModelosImpressao/", arquivoXML);
         }		
 		#endregion
 
