@@ -24,8 +24,8 @@ namespace NotasFiscais
 	{
 		public static int Main(string[] args)
 		{
-			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("pt-BR");
-			Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("pt-BR");
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CulturaDoServidor();
+			Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CulturaDoServidor();
 			Dictionary<string, string> opcoes = new Dictionary<string, string>();
 			opcoes["banco"] = ":memory:";
 			opcoes["empresa"] = "01";
@@ -66,6 +66,16 @@ namespace NotasFiscais
 				Console.Error.WriteLine(e.Message);
 				return 1;
 			}
+		}
+
+		/// <summary>
+		/// pt-BR as the server had it: "N" with two decimal places, where ICU's pt-BR gives three.
+		/// </summary>
+		public static CultureInfo CulturaDoServidor()
+		{
+			CultureInfo cultura = new CultureInfo("pt-BR");
+			cultura.NumberFormat.NumberDecimalDigits = 2;
+			return cultura;
 		}
 
 		private static TelosPersistenceBroker AbrirBanco(SqliteConnection conexao, string pasta, Dictionary<string, string> opcoes)

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Threading;
 using Microsoft.Data.Sqlite;
@@ -19,7 +18,7 @@ namespace NotasFiscais.Testes
 
 		public Ambiente(string dados)
 		{
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+			Thread.CurrentThread.CurrentCulture = global::NotasFiscais.Program.CulturaDoServidor();
 			this.Conexao = new SqliteConnection("Data Source=:memory:");
 			this.Conexao.Open();
 			this.Executar(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Banco", "schema.sql")));
