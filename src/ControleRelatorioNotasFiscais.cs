@@ -962,22 +962,21 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 													foreach (Limite limite in limites)
 													{
 														// A limit row applies when the quantity is at or
-														// above its lower bound or at or below its upper
-														// bound. Because of the OR, more than one limit row
-														// can add commission for the same item.
-														if (item.Quantidade >= (decimal)limite.LimiteInferior || item.Quantidade <= (decimal)limite.LimiteSuperior)
+														// above its lower bound and at or below its upper
+														// bound.
+														if (item.Quantidade >= (decimal)limite.LimiteInferior && item.Quantidade <= (decimal)limite.LimiteSuperior)
 														{
 															// Per-item commission is the rate times the item
-															// total, minus the apportioned freight, ICMS and IPI
-															// of that item. Example: 0.04 × 1000 − (20 + 120 +
-															// 50) = −150, so this value can come out negative.
-															valorComissao += limite.PercComissao * item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI);
+															// total less the apportioned freight, ICMS and IPI
+															// of that item. Example: 0.04 × (1000 − (20 + 120 +
+															// 50)) = 32.4.
+															valorComissao += limite.PercComissao * (item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI));
 														}
 													}
 												}
 												else
 												{
-													valorComissao += item.ValorTotal * agente.PercComissaoProdutos - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI);
+													valorComissao += (item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI)) * agente.PercComissaoProdutos;
 												}
 											}
 										}
@@ -1055,10 +1054,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 															valorTotalICMS += icms;
 															valorTotalLiquido += recebimento.ValorRecebidoRecebimento;
 															valorTotalNotaFrete += valorfrete;
-															// The IPI total adds the note's full IPI for every
-															// receipt, while the ICMS total above adds only the
-															// prorated share.
-															exTotalIPI += nota.ValorTotalIPI;
+															exTotalIPI += ipi;
 
 															ItensNFSProduto notaFiscalDoItem = new ItensNFSProduto(telosPb);
 															notaFiscalDoItem.FilterByNFSItem(nota);
@@ -1074,15 +1070,15 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 																	{
 																		foreach (Limite limite in limites)
 																		{
-																			if (item.Quantidade >= (decimal)limite.LimiteInferior || item.Quantidade <= (decimal)limite.LimiteSuperior)
+																			if (item.Quantidade >= (decimal)limite.LimiteInferior && item.Quantidade <= (decimal)limite.LimiteSuperior)
 																			{
-																				valorComissao += limite.PercComissao * item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI);
+																				valorComissao += limite.PercComissao * (item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI));
 																			}
 																		}
 																	}
 																	else
 																	{
-																		valorComissao += item.ValorTotal * agente.PercComissaoProdutos - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI);
+																		valorComissao += (item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI)) * agente.PercComissaoProdutos;
 																	}
 																}
 															}
@@ -1160,15 +1156,15 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 																	{
 																		foreach (Limite limite in limites)
 																		{
-																			if (item.Quantidade >= (decimal)limite.LimiteInferior || item.Quantidade <= (decimal)limite.LimiteSuperior)
+																			if (item.Quantidade >= (decimal)limite.LimiteInferior && item.Quantidade <= (decimal)limite.LimiteSuperior)
 																			{
-																				valorComissao += limite.PercComissao * item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI);
+																				valorComissao += limite.PercComissao * (item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI));
 																			}
 																		}
 																	}
 																	else
 																	{
-																		valorComissao += item.ValorTotal * agente.PercComissaoProdutos - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI);
+																		valorComissao += (item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI)) * agente.PercComissaoProdutos;
 																	}
 																}
 															}

@@ -11,7 +11,8 @@ namespace NotasFiscais.Testes
 		// Company 01 (02 also has a note); clients Alfa (MG), Beta (SP) and Gama (abroad, no
 		// corporate name); materials of groups 01.01 and 02; outgoing notes 100 (two products and
 		// a service), 101 (cancelled), 102 (Cancelada NULL), 103 (carrier, unit TON); incoming
-		// charcoal notes 500 and 501 (cancelled) and a plain one, 502.
+		// charcoal notes 500 and 501 (cancelled) and a plain one, 502. Receivable 100-1 is paid in
+		// two receipts, credited in March and April; two commission limits.
 		internal const string Dados = @"
 			INSERT INTO Pais (AutoId, Nome) VALUES (1, 'Brasil'), (2, 'Argentina');
 			INSERT INTO Estado (AutoId, Nome, Sigla, PaisEstado) VALUES (1, 'Minas Gerais', 'MG', 1), (2, 'São Paulo', 'SP', 1);
@@ -50,6 +51,9 @@ namespace NotasFiscais.Testes
 			INSERT INTO DocumentosReceber (AutoId, NumeroDocumento, TipoDocumentoDocumento, ClienteDocumento, DataEmissao, ValorDocumentoReceber, TotalPrincipalRecebido, StatusDocumento) VALUES
 				(1, '100-1', 1, 1, '2024-03-01 00:00:00', 1100, 1100, 1), (2, '102-1', 2, 2, '2024-03-05 00:00:00', 300, 0, 2);
 			INSERT INTO DocumentoReceberNFS (DocReceber, NFSOrigem) VALUES (1, 1), (2, 3);
+			INSERT INTO DocumentoBaixa (AutoId, DataCredito) VALUES (1, '2024-03-10 00:00:00'), (2, '2024-04-05 00:00:00');
+			INSERT INTO Recebimento (DocumentoReceberRecebimento, DocumentoBaixaRecebimento, ValorRecebidoRecebimento) VALUES (1, 1, 550), (1, 2, 550);
+			INSERT INTO Limite (LimiteInferior, LimiteSuperior, PercComissao) VALUES (0, 10, 0.04), (10.001, 100, 0.02);
 			INSERT INTO Almoxarifado (AutoId) VALUES (1), (2);
 			INSERT INTO Responsavel (AutoId, Codigo, Nome) VALUES (1, 'ADMIN', 'Administrador'), (2, 'JOAO', 'João');
 			INSERT INTO NotaFiscalEntrada (AutoId, TelosRgDt, TelosRgUs, Fornecedor, EmpresaNota, EnderecoFornecedor, TipoOperacaoNota, CFOPNota, CondicaoPagamentoNota, Numero, Serie, TipoNota, StatusNota,
@@ -165,6 +169,28 @@ namespace NotasFiscais.Testes
 				semComissao.Add(2);
 				Exception erro = Assert.Throws<Exception>(delegate { controle.AgenteComercial(Marco1, Marco31, 0, semComissao, 0.015m, "V"); });
 				Assert.Equal("Nenhum agente comercial com direito a comissão.", erro.Message);
+			}
+		}
+
+		[Fact]
+		public void ComissaoDoAgentePorRecebimentoEPorQuitacao()
+		{
+			using (Ambiente ambiente = new Ambiente(Dados))
+			{
+				ControleRelatorioNotasFiscais controle = new ControleRelatorioNotasFiscais(ambiente.Tpb);
+				ambiente.Executar("UPDATE AgenteComercial SET ComissaoAgenteComercial = 'R' WHERE AutoId = 1");
+				DataSet recebido = controle.AgenteComercial(Marco1, Marco31, 0, new TelosArrayList(), 0.015m, "R");
+				DataRow linha = recebido.Tables["Result"].Rows[0];
+				Assert.Equal("1:100-1:550:90:25:20", recebido.Tables["Result"].Rows.Count + ":" + linha["NumeroNFS"] + ":" + linha["ValorTotalNFS"] + ":" + linha["ICMS"] + ":" + linha["IPI"] + ":" + linha["Fretes"]);
+				DataRow totais = recebido.Tables["Totais"].Rows[0];
+				Assert.Equal(25m, Convert.ToDecimal(totais["TotalIPI"]));
+				Assert.Equal(20.75m, Convert.ToDecimal(totais["Comissao"]));
+
+				// Fully paid, with the limits table: 0.04 × (600 − 150) + 0.04 × (400 − 100).
+				ambiente.Executar("UPDATE AgenteComercial SET ComissaoAgenteComercial = 'B' WHERE AutoId = 1; UPDATE ConfiguracaoVendas SET UsarTabelaPrecoOrcamento = 1, CategoriaClienteAtacadista = 1");
+				DataSet quitado = controle.AgenteComercial(Marco1, Marco31, 0, new TelosArrayList(), 0.015m, "B");
+				Assert.Equal("100", Coluna(quitado.Tables["Result"], "NumeroNFS"));
+				Assert.Equal(30m, Convert.ToDecimal(quitado.Tables["Totais"].Rows[0]["Comissao"]));
 			}
 		}
 
