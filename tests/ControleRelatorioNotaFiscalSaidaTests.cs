@@ -9,16 +9,6 @@ namespace NotasFiscais.Testes
 	{
 		private const string Dados = ControleRelatorioNotasFiscaisTests.Dados;
 
-		private static string Coluna(DataTable tabela, string coluna)
-		{
-			string[] valores = new string[tabela.Rows.Count];
-			for (int i = 0; i < valores.Length; i++)
-			{
-				valores[i] = Convert.ToString(tabela.Rows[i][coluna]);
-			}
-			return string.Join("|", valores);
-		}
-
 		[Fact]
 		public void FaturamentoSaidaNasTresFormas()
 		{
@@ -26,25 +16,25 @@ namespace NotasFiscais.Testes
 			{
 				ControleRelatorioNotaFiscalSaida controle = new ControleRelatorioNotaFiscalSaida(ambiente.Tpb);
 				DataSet completo = controle.RelatorioGeralFaturamentoSaida("", 0, 0, DateTime.MinValue, DateTime.MinValue, 0, "", "", 0, 0);
-				Assert.Equal("100|101|102|103", Coluna(completo.Tables["Result"], "NotaFiscalSaidaNumero"));
-				Assert.Equal("Alfa Ltda|||", Coluna(completo.Tables["Result"], "PessoaRazaoSocial"));
-				Assert.Equal("Minas Gerais|São Paulo|São Paulo|", Coluna(completo.Tables["Result"], "PessoaEstado"));
-				Assert.Equal("Aços finos|Ferros|Ferros|Aços finos|Ferros", Coluna(completo.Tables["Produtos"], "GrupoDescricao"));
+				Assert.Equal("100|101|102|103", ControleRelatorioNotasFiscaisTests.Coluna(completo.Tables["Result"], "NotaFiscalSaidaNumero"));
+				Assert.Equal("Alfa Ltda|||", ControleRelatorioNotasFiscaisTests.Coluna(completo.Tables["Result"], "PessoaRazaoSocial"));
+				Assert.Equal("Minas Gerais|São Paulo|São Paulo|", ControleRelatorioNotasFiscaisTests.Coluna(completo.Tables["Result"], "PessoaEstado"));
+				Assert.Equal("Aços finos|Ferros|Ferros|Aços finos|Ferros", ControleRelatorioNotasFiscaisTests.Coluna(completo.Tables["Produtos"], "GrupoDescricao"));
 				Assert.False(completo.Tables["Produtos"].Columns.Contains("PessoaNome"));
-				Assert.Equal("Corte", Coluna(completo.Tables["Servicos"], "ServicoDescricao"));
+				Assert.Equal("Corte", ControleRelatorioNotasFiscaisTests.Coluna(completo.Tables["Servicos"], "ServicoDescricao"));
 
 				DataSet filtrado = controle.RelatorioGeralFaturamentoSaida(null, 0, 1, DateTime.MinValue, DateTime.MinValue, 1, "S", "N", 0, 3);
-				Assert.Equal("100", Coluna(filtrado.Tables["Result"], "NotaFiscalSaidaNumero"));
-				Assert.Equal("M2", Coluna(filtrado.Tables["Produtos"], "ProdutoCodigo"));
+				Assert.Equal("100", ControleRelatorioNotasFiscaisTests.Coluna(filtrado.Tables["Result"], "NotaFiscalSaidaNumero"));
+				Assert.Equal("M2", ControleRelatorioNotasFiscaisTests.Coluna(filtrado.Tables["Produtos"], "ProdutoCodigo"));
 				Assert.Equal(0, filtrado.Tables["Servicos"].Rows.Count);
 
 				DataTable produtos = controle.RelatorioGeralFaturamentoSaida("DetalhesProdutos", 2, 0, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), 0, "S", "S", 2, 0).Tables["Result"];
 				Assert.Equal("101:500:Beta", produtos.Rows[0]["NotaFiscalSaidaNumero"] + ":" + produtos.Rows[0]["ProdutoValorTotal"] + ":" + produtos.Rows[0]["PessoaNome"]);
 
 				DataTable itens = controle.RelatorioGeralFaturamentoSaida("DetalhesItens", 0, 0, DateTime.MinValue, DateTime.MinValue, 0, "", "N", 0, 0).Tables["Result"];
-				Assert.Equal("Barra fina|Lingote|Lingote|Corte", Coluna(itens, "ItemDescricao"));
-				Assert.Equal("600|400|200|100", Coluna(itens, "ItemValorTotal"));
-				Assert.Equal("M1|M1", Coluna(controle.RelatorioGeralFaturamentoSaida("DetalhesItens", 0, 0, DateTime.MinValue, DateTime.MinValue, 0, "", "", 0, 1).Tables["Result"], "ItemCodigo"));
+				Assert.Equal("Barra fina|Lingote|Lingote|Corte", ControleRelatorioNotasFiscaisTests.Coluna(itens, "ItemDescricao"));
+				Assert.Equal("600|400|200|100", ControleRelatorioNotasFiscaisTests.Coluna(itens, "ItemValorTotal"));
+				Assert.Equal("M1|M1", ControleRelatorioNotasFiscaisTests.Coluna(controle.RelatorioGeralFaturamentoSaida("DetalhesItens", 0, 0, DateTime.MinValue, DateTime.MinValue, 0, "", "", 0, 1).Tables["Result"], "ItemCodigo"));
 			}
 		}
 

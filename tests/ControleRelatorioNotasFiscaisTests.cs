@@ -89,7 +89,7 @@ namespace NotasFiscais.Testes
 		private static readonly DateTime Marco1 = new DateTime(2024, 3, 1);
 		private static readonly DateTime Marco31 = new DateTime(2024, 3, 31);
 
-		private static string Coluna(DataTable tabela, string coluna)
+		internal static string Coluna(DataTable tabela, string coluna)
 		{
 			string[] valores = new string[tabela.Rows.Count];
 			for (int i = 0; i < valores.Length; i++)
