@@ -133,6 +133,11 @@ namespace NotasFiscais
 					{
 						Console.WriteLine(parametros[i].Name + "=" + valores[i]);
 					}
+					else if (valores[i] is DataSet)
+					{
+						// A DataSet argument is the caller's, which the method may change.
+						Imprimir(valores[i]);
+					}
 				}
 				return;
 			}
@@ -197,6 +202,12 @@ namespace NotasFiscais
 				TelosPersistentObject entidade = (TelosPersistentObject)Activator.CreateInstance(tipo, tpb);
 				entidade.Load(autoId);
 				return entidade;
+			}
+			if (tipo == typeof(DataSet))
+			{
+				DataSet conjunto = new DataSet();
+				conjunto.ReadXml(texto, XmlReadMode.ReadSchema);
+				return conjunto;
 			}
 			if (typeof(Hashtable).IsAssignableFrom(tipo))
 			{
