@@ -139,7 +139,7 @@ namespace Telos.Server.Persistence
 					colunas.Add(selecionado.Agregado == null ? expressao : selecionado.Agregado + "(" + expressao + ")");
 					nomes.Add(selecionado.Alias ?? selecionado.Campo);
 					tipos.Add(selecionado.Agregado == null ? conjunto.Meta.TipoDe(selecionado.Campo)
-						: (selecionado.Agregado == "COUNT" ? typeof(int) : typeof(decimal)));
+						: typeof(decimal));
 				}
 				foreach (TelosOrdenacao ordenacao in conjunto.Ordenacoes)
 				{

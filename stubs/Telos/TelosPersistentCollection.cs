@@ -19,10 +19,7 @@ namespace Telos.Server.Persistence.Sql
 	public enum TELOS_AGGREGATE_TYPE
 	{
 		SUM,
-		COUNT,
-		MAX,
-		MIN,
-		AVG
+		MAX
 	}
 }
 
