@@ -75,6 +75,7 @@ namespace NotasFiscais
 		{
 			CultureInfo cultura = new CultureInfo("pt-BR");
 			cultura.NumberFormat.NumberDecimalDigits = 2;
+			cultura.NumberFormat.PercentDecimalDigits = 2;
 			return cultura;
 		}
 
@@ -193,8 +194,13 @@ namespace NotasFiscais
 			}
 			if (typeof(TelosPersistentObject).IsAssignableFrom(tipo))
 			{
-				// An AutoId of 0 stands for no entity (null).
-				int autoId = int.Parse(texto, CultureInfo.InvariantCulture);
+				// An AutoId of 0 stands for no entity (null); Tipo:AutoId fits only that entity type.
+				string[] partes = texto.Split(':');
+				if (partes.Length > 1 && partes[0] != tipo.Name)
+				{
+					throw new InvalidCastException();
+				}
+				int autoId = int.Parse(partes[partes.Length - 1], CultureInfo.InvariantCulture);
 				if (autoId == 0)
 				{
 					return null;

@@ -83,7 +83,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
             if (modelo.TamanhoFonte <= 0 || modelo.Altura <= 0 || modelo.Largura <= 0)
             {
                 this.Thread.Exception.Raise(PACOTE_MENSAGENS_ERRO, 15);
-                throw new Exception();
+                throw new Exception(this.Thread.Exception.FullDescription);
             }
             DocumentosReceber dcrTemp = new DocumentosReceber(telosPb);
             dcrTemp.AutoId = idDCR;

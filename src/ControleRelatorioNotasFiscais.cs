@@ -2012,6 +2012,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				imposto.AutoId = idImposto;
 				impostos.FilterByImpostoNota(imposto);
 			}
+			impostos.FilterByNFSOrigem(notas);
 			impostos.LoadSet();
 
 			foreach(NotaFiscalSaida nota in notas)
@@ -2119,7 +2120,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 
 			pedidosNotasSaida.FilterByNFS(notasSaida);
 
-			pedido.TelosFilterBy(0, "", 0, Pedido.Numero_Name, "=", TELOS_JOIN_TYPE.INNER_JOIN, pedidosNotasSaida, PedidoNotaFiscalSaida.PedidoFaturado_Name, 0);
+			pedido.TelosFilterBy(0, "", 0, Pedido.AutoId_Name, "=", TELOS_JOIN_TYPE.INNER_JOIN, pedidosNotasSaida, PedidoNotaFiscalSaida.PedidoFaturado_Name, 0);
 
 			itensPedido.FilterByPedidoItem(pedido);
 			
@@ -2152,6 +2153,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 					row["EnderecoTransp"]	= "Endereço: ";
 				}
 				row["Observacao"]		= obs;
+				faixa = "";
 				if (item.VarianteItem != null)
 				{
 					faixasVariantes.Clear();
@@ -2159,8 +2161,6 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 					faixasVariantes.LoadSet();
 					foreach (FaixaVariante fv in faixasVariantes)
 					{
-						// faixa is never reset between items, so each row's text also contains the
-						// ranges of the items before it.
 						faixa = faixa + fv.ElementoFaixaVariante.Codigo + " - Min. " + fv.Minimo.ToString("p") + " / Max. " + fv.Maximo.ToString("p") + "\n";
 					}
 				}
@@ -2554,7 +2554,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 
 					foreach (ItemNFEServico itemServ in nota.NotaFiscalDoItemServico)
 					{
-						if (listaIdsAlmoxarifados == null || listaIdsAlmoxarifados.Count == 0)
+						if (!ocultarItens && (listaIdsAlmoxarifados == null || listaIdsAlmoxarifados.Count == 0))
 						{
 							PopularTabelaItensConferenciaNotasFiscais(tabItens, itemServ);
 						}

@@ -42,11 +42,11 @@ namespace NotasFiscais.Testes
 				Assert.Equal("         mil duzentos e trinta e quatro", linhas[6].TrimEnd());
 				Assert.Equal("         reais e cinquenta e seis", linhas[7].TrimEnd());
 				Assert.Equal("         centavos", linhas[8].TrimEnd());
-				Assert.Equal(" 1501           1000,5 1502                        234,06", linhas[9]);
+				Assert.Equal(" 1501           1000,50 1502                       234,06", linhas[9]);
 
 				// A model with no size is refused with message 15.
-				Assert.Throws<Exception>(delegate { new ControleFatura(ambiente.Tpb).GerarFaturaImpressao(1, 2, 1, true); });
-				Assert.StartsWith("Modelo de fatura inválido", ambiente.Tpb.Thread.Exception.FullDescription);
+				Exception erro = Assert.Throws<Exception>(delegate { new ControleFatura(ambiente.Tpb).GerarFaturaImpressao(1, 2, 1, true); });
+				Assert.StartsWith("Modelo de fatura inválido", erro.Message);
 			}
 		}
 	}

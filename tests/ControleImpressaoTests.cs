@@ -40,7 +40,7 @@ namespace NotasFiscais.Testes
 			INSERT INTO Fatura (AutoId, Numero, DataEmissao, ClienteFatura, CondicaoPagamentoFatura) VALUES (1, 77, '2026-03-02', 1, 1);
 			INSERT INTO FaturaNotaFiscal (FaturaNota, NotaFiscal) VALUES (1, 1), (1, 2);
 			INSERT INTO NotaFiscalEntrada (AutoId, Fornecedor, CFOPNota, Numero, DataEmissao, Observacao, ValorProdutos, ValorTotal)
-				VALUES (1, 1, 1, 4321, '2026-03-10', '', 1500, 1700);
+				VALUES (1, 1, 1, 4321, '2026-03-10', '', 1500, 1100000);
 			INSERT INTO ItemNFEProduto (NFEItem, MaterialItem, SituacaoTributariaItemA, SituacaoTributariaItemB, UnidadeCompra, ClassificacaoFiscalItem, DescricaoMaterial, Quantidade, ValorTotal)
 				VALUES (1, 1, 1, 2, 1, 1, 'Chapa grossa de aço carbono laminada a quente', 100, 500),
 				       (1, 2, 1, 2, 1, 1, 'Barra redonda', 200, 500), (1, 3, 1, 2, 1, 1, 'Tubo quadrado', 50, 500);
@@ -107,7 +107,7 @@ namespace NotasFiscais.Testes
 				Assert.StartsWith("IRRF   Imposto de renda", Linha(impressao, 26));
 				Assert.EndsWith("(" + Valor(3m) + ")", Linha(impressao, 26));
 				Assert.EndsWith(Valor(1497m), Linha(impressao, 31));
-				Assert.Equal("mil e setecentos reais", Linha(impressao, 32));
+				Assert.Equal("um milhão e cem mil reais", Linha(impressao, 32));
 			}
 		}
 

@@ -184,9 +184,11 @@ namespace NotasFiscais.Testes
 
 				Exception erro = Assert.ThrowsAny<Exception>(() => controle.GerarMovimentacaoNFEComplementar(controle.ObterNFE(2), 99));
 				Assert.Equal("NotaMaeNaoExiste", erro.Message);
-				ambiente.Executar("UPDATE ItemNFEProduto SET MaterialItem = 3 WHERE AutoId = 3");
+				// A second item whose material the mother lacks refuses the whole complement.
+				ambiente.Executar("INSERT INTO ItemNFEProduto (AutoId, NFEItem, MaterialItem, AlmoxarifadoItem, Quantidade, ValorTotal) VALUES (4, 2, 3, 2, 0, 10)");
 				erro = Assert.ThrowsAny<Exception>(() => controle.GerarMovimentacaoNFEComplementar(controle.ObterNFE(2), 1));
 				Assert.Equal("O material M3 não consta da nota fiscal mãe 123.", erro.Message);
+				Assert.Equal("20/400/20", Saldo(ambiente, 1));
 			}
 		}
 

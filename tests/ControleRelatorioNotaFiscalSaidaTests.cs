@@ -29,11 +29,11 @@ namespace NotasFiscais.Testes
 				Assert.Equal(0, filtrado.Tables["Servicos"].Rows.Count);
 
 				DataTable produtos = controle.RelatorioGeralFaturamentoSaida("DetalhesProdutos", 2, 0, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), 0, "S", "S", 2, 0).Tables["Result"];
-				Assert.Equal("101:500:Beta", produtos.Rows[0]["NotaFiscalSaidaNumero"] + ":" + produtos.Rows[0]["ProdutoValorTotal"] + ":" + produtos.Rows[0]["PessoaNome"]);
+				Assert.Equal("101:500,00:Beta", produtos.Rows[0]["NotaFiscalSaidaNumero"] + ":" + produtos.Rows[0]["ProdutoValorTotal"] + ":" + produtos.Rows[0]["PessoaNome"]);
 
 				DataTable itens = controle.RelatorioGeralFaturamentoSaida("DetalhesItens", 0, 0, DateTime.MinValue, DateTime.MinValue, 0, "", "N", 0, 0).Tables["Result"];
 				Assert.Equal("Barra fina|Lingote|Lingote|Corte", ControleRelatorioNotasFiscaisTests.Coluna(itens, "ItemDescricao"));
-				Assert.Equal("600|400|200|100", ControleRelatorioNotasFiscaisTests.Coluna(itens, "ItemValorTotal"));
+				Assert.Equal("600,00|400,00|200,00|100,00", ControleRelatorioNotasFiscaisTests.Coluna(itens, "ItemValorTotal"));
 				Assert.Equal("M1|M1", ControleRelatorioNotasFiscaisTests.Coluna(controle.RelatorioGeralFaturamentoSaida("DetalhesItens", 0, 0, DateTime.MinValue, DateTime.MinValue, 0, "", "", 0, 1).Tables["Result"], "ItemCodigo"));
 			}
 		}
@@ -45,7 +45,7 @@ namespace NotasFiscais.Testes
 			{
 				ControleRelatorioNotaFiscalSaida controle = new ControleRelatorioNotaFiscalSaida(ambiente.Tpb);
 				DataTable dia = controle.VendaDiaria(0, new DateTime(2024, 3, 1)).Tables["Result"];
-				Assert.Equal("100:1100:Alfa:Carlos", dia.Rows[0]["NotaFiscalSaidaNumero"] + ":" + dia.Rows[0]["NotaFiscalSaidaValorTotal"] + ":" + dia.Rows[0]["PessoaNome"] + ":" + dia.Rows[0]["AgenteDescricao"]);
+				Assert.Equal("100:1100,00:Alfa:Carlos", dia.Rows[0]["NotaFiscalSaidaNumero"] + ":" + dia.Rows[0]["NotaFiscalSaidaValorTotal"] + ":" + dia.Rows[0]["PessoaNome"] + ":" + dia.Rows[0]["AgenteDescricao"]);
 				Assert.Equal(1, dia.Rows.Count);
 				Assert.Equal(0, controle.VendaDiaria(0, new DateTime(2024, 3, 2)).Tables["Result"].Rows.Count);
 				Assert.Equal(0, controle.VendaDiaria(2, new DateTime(2024, 3, 1)).Tables["Result"].Rows.Count);

@@ -29,19 +29,20 @@ namespace NotasFiscais.Testes
 			INSERT INTO ConfiguracaoVendas (EmpresaConfiguracao, UsarTabelaPrecoOrcamento) VALUES (1, 0);
 			INSERT INTO CFOp (AutoId, Codigo, Descricao, Tipo) VALUES (1, '5102', 'Venda', 'S'), (2, '1101', 'Compra', 'E');
 			INSERT INTO CondicaoPagamento (AutoId, Codigo, Descricao) VALUES (1, '30', '30 dias');
+			INSERT INTO SerieNotaFiscal (AutoId, Serie) VALUES (5, 'A');
 			INSERT INTO TipoDocumento (AutoId, Codigo, Descricao) VALUES (1, 'DP', 'Duplicata'), (2, 'FT', 'Fatura');
 			INSERT INTO TipoOperacaoNF (AutoId, EntradaSaida, CaracterizaVenda, Comissao, Codigo, Descricao) VALUES (1, 'S', 'S', 'S', 'VEN', 'Venda'), (2, 'E', NULL, NULL, 'CMP', 'Compra');
 			INSERT INTO GrupoMateriais (AutoId, Estrutura, Descricao) VALUES (1, '01', 'Aços'), (2, '01.01', 'Aços finos'), (3, '02', 'Ferros');
 			INSERT INTO Unidade (AutoId, Codigo) VALUES (1, 'KG'), (2, 'TON');
 			INSERT INTO Material (AutoId, Grupo, Codigo, Descricao, Abreviatura) VALUES (1, 2, 'M1', 'Barra fina', 'BARRA'), (2, 3, 'M2', 'Lingote', 'LING');
 			INSERT INTO ServicoPadronizado (AutoId, Codigo, Descricao) VALUES (1, 'S1', 'Corte');
-			INSERT INTO NotaFiscalSaida (AutoId, Numero, DataEmissao, Cancelada, EmpresaNota, ClienteNota, AgenteComercialNota, CfopNota, CondicaoPagamentoNota, MeioPagamentoNota, TipoOperacaoNota,
+			INSERT INTO NotaFiscalSaida (AutoId, Serie, Numero, DataEmissao, Cancelada, EmpresaNota, ClienteNota, AgenteComercialNota, CfopNota, CondicaoPagamentoNota, MeioPagamentoNota, TipoOperacaoNota,
 				ValorTotalNota, ValorTotalICMS, ValorTotalIPI, ValorFrete, Desconto, QuantidadeVolumes, TransportadorNome, TransportadorNota, Placa, UFPlacaTransportador, PesoBruto, PesoLiquido) VALUES
-				(1, 100, '2024-03-01 00:00:00', 0, 1, 1, 1, 1, 1, 1, 1, 1100, 180, 50, 20, 0, '3', 'Transp X', NULL, 'ABC1234', 'MG', 30000, 18000),
-				(2, 101, '2024-03-02 00:00:00', 1, 1, 2, 1, 1, 1, 1, 1, 500, 90, 0, 0, 0, '1', NULL, NULL, NULL, NULL, 0, 0),
-				(3, 102, '2024-03-05 00:00:00', NULL, 1, 2, NULL, 1, 1, 1, 1, 300, 54, 10, 0, 5, '2', NULL, NULL, NULL, NULL, 0, 0),
-				(4, 103, '2024-03-10 00:00:00', 0, 1, 3, NULL, 1, 1, 1, 1, 200, 0, 0, 0, 0, '1', NULL, 1, NULL, NULL, 0, 0),
-				(5, 200, '2024-03-15 00:00:00', 0, 2, 1, NULL, 1, 1, 1, 1, 700, 126, 0, 0, 0, '1', NULL, NULL, NULL, NULL, 0, 0);
+				(1, 5, 100, '2024-03-01 00:00:00', 0, 1, 1, 1, 1, 1, 1, 1, 1100, 180, 50, 20, 0, '3', 'Transp X', NULL, 'ABC1234', 'MG', 30000, 18000),
+				(2, NULL, 101, '2024-03-02 00:00:00', 1, 1, 2, 1, 1, 1, 1, 1, 500, 90, 0, 0, 0, '1', NULL, NULL, NULL, NULL, 0, 0),
+				(3, NULL, 102, '2024-03-05 00:00:00', NULL, 1, 2, NULL, 1, 1, 1, 1, 300, 54, 10, 0, 5, '2', NULL, NULL, NULL, NULL, 0, 0),
+				(4, NULL, 103, '2024-03-10 00:00:00', 0, 1, 3, NULL, 1, 1, 1, 1, 200, 0, 0, 0, 0, '1', NULL, 1, NULL, NULL, 0, 0),
+				(5, NULL, 200, '2024-03-15 00:00:00', 0, 2, 1, NULL, 1, 1, 1, 1, 700, 126, 0, 0, 0, '1', NULL, NULL, NULL, NULL, 0, 0);
 			INSERT INTO ItemNFSProduto (AutoId, NFSItem, MaterialItem, UnidadeItem, CFOPItem, DescricaoMaterial, Quantidade, ValorUnitario, ValorTotal, ValorICMS, ValorIPI, BaseCalculoICMS, ValorRateadoFrete) VALUES
 				(1, 1, 1, 1, 1, 'Barra fina', 10, 60, 600, 108, 30, 600, 12), (2, 1, 2, 1, 1, 'Lingote', 5, 80, 400, 72, 20, 400, 8),
 				(3, 2, 2, 1, 1, 'Lingote', 6, 83.3333, 500, 90, 0, 500, 0), (4, 3, 1, 1, 1, 'Barra fina', 3, 100, 300, 54, 10, 300, 0),
@@ -66,7 +67,7 @@ namespace NotasFiscais.Testes
 			INSERT INTO ItemNFEServico (NFSItem, ServicoItem, UnidadeItem, DescricaoServico, Quantidade, ValorUnitario, ValorTotal, CustoTotal, ValorISS) VALUES (1, 1, 1, 'Frete interno', 1, 100, 100, 100, 5);
 			INSERT INTO ImpostoNaFonte (AutoId, Codigo, Descricao, PercentualPadrao) VALUES (1, 'IRRF', 'Imposto de renda', 0.015);
 			INSERT INTO ImpostoNFE (NFEOrigem, ImpostoNota, Percentual, Valor) VALUES (1, 1, 0.015, 31.5);
-			INSERT INTO ImpostoNFS (NFSOrigem, ImpostoNota, Percentual, Valor) VALUES (1, 1, 0.015, 16.5), (3, 1, 0.04625, 13.88), (5, 1, 0.015, 10.5);
+			INSERT INTO ImpostoNFS (NFSOrigem, ImpostoNota, Percentual, Valor) VALUES (1, 1, 0.015, 16.5), (4, 1, 0.04625, 13.88), (5, 1, 0.015, 10.5);
 			INSERT INTO ContaApuracao (AutoId, CodigoReduzido, Descricao) VALUES (1, '401', 'Insumos');
 			INSERT INTO CentroApuracao (AutoId, CodigoReduzido, Descricao) VALUES (1, '10', 'Alto-forno');
 			INSERT INTO PreLancNFEApuracao (DocumentoApuracao, ContaApuracao, CentroApuracao, Valor) VALUES (1, 1, 1, 2100);
@@ -81,7 +82,7 @@ namespace NotasFiscais.Testes
 			INSERT INTO Variante (AutoId) VALUES (1);
 			INSERT INTO ElementoQuimico (AutoId, Codigo) VALUES (1, 'C'), (2, 'Si');
 			INSERT INTO FaixaVariante (VarianteFaixa, ElementoFaixaVariante, Minimo, Maximo) VALUES (1, 1, 0.01, 0.02), (1, 2, 0.1, 0.3);
-			INSERT INTO Pedido (AutoId, Numero, ClientePedido) VALUES (1, 1, 1);
+			INSERT INTO Pedido (AutoId, Numero, ClientePedido) VALUES (1, 7, 1);
 			INSERT INTO PedidoNotaFiscalSaida (NFS, PedidoFaturado) VALUES (1, 1);
 			INSERT INTO ItemPedidoProduto (PedidoItem, ProdutoItem, VarianteItem) VALUES (1, 1, 1), (1, 2, NULL);";
 
@@ -107,15 +108,15 @@ namespace NotasFiscais.Testes
 				ControleRelatorioNotasFiscais controle = new ControleRelatorioNotasFiscais(ambiente.Tpb);
 				DataTable porCliente = controle.MontarRelatorioGeralFaturamento(1, 0, 0, 0, 0, 0, Nenhuma, Nenhuma, "S", false, "S", "", "CL").Tables["Result"];
 				Assert.Equal("Alfa|Beta|Gama", Coluna(porCliente, "Descricao"));
-				Assert.Equal("1100|300|200", Coluna(porCliente, "ValorNota"));
+				Assert.Equal("1100,00|300,00|200,00", Coluna(porCliente, "ValorNota"));
 				DataTable porUF = controle.MontarRelatorioGeralFaturamento(0, 0, 2, 0, 0, 0, Marco1, Marco31, "S", false, "", "", "UF").Tables["Result"];
-				Assert.Equal("São Paulo:300", porUF.Rows[0]["Descricao"] + ":" + porUF.Rows[0]["ValorNota"]);
+				Assert.Equal("São Paulo:300,00", porUF.Rows[0]["Descricao"] + ":" + porUF.Rows[0]["ValorNota"]);
 				Assert.Equal("101", Coluna(controle.MontarRelatorioGeralFaturamento(0, 2, 0, 0, 0, 1, Nenhuma, Nenhuma, "A", true, "", "SI", "").Tables["Result"], "NumNFS"));
 
 				DataSet analitico = controle.MontarRelatorioGeralFaturamento(1, 0, 0, 2, 0, 0, Nenhuma, Nenhuma, "A", false, "S", "CI", "");
 				Assert.Equal("100|102", Coluna(analitico.Tables["Result"], "NumNFS"));
 				Assert.Equal("Barra fina|Barra fina|Corte", Coluna(analitico.Tables["Itens"], "Produto"));
-				Assert.Equal("600|300|100", Coluna(analitico.Tables["Itens"], "ValorTotal"));
+				Assert.Equal("600,00|300,00|100,00", Coluna(analitico.Tables["Itens"], "ValorTotal"));
 			}
 		}
 
@@ -127,8 +128,8 @@ namespace NotasFiscais.Testes
 				ControleRelatorioNotasFiscais controle = new ControleRelatorioNotasFiscais(ambiente.Tpb);
 				DataTable porGrupo = controle.MontarRelatorioGeralFaturamento(1, 0, 0, 0, 0, 0, Nenhuma, Nenhuma, "S", false, "S", "", "GM").Tables["Result"];
 				Assert.Equal("Aços finos|Ferros", Coluna(porGrupo, "Descricao"));
-				Assert.Equal("900|600", Coluna(porGrupo, "ValorNota"));
-				Assert.Equal("162|72", Coluna(porGrupo, "ValorICMS"));
+				Assert.Equal("900,00|600,00", Coluna(porGrupo, "ValorNota"));
+				Assert.Equal("162,00|72,00", Coluna(porGrupo, "ValorICMS"));
 				DataTable porMaterial = controle.MontarRelatorioGeralFaturamento(1, 0, 0, 0, 0, 0, Nenhuma, Nenhuma, "S", false, "S", "", "MA").Tables["Result"];
 				Assert.Equal("Barra fina|Barra fina|Lingote|Lingote", Coluna(porMaterial, "Descricao"));
 			}
@@ -144,6 +145,7 @@ namespace NotasFiscais.Testes
 				DataRow linha = nota.Tables["Result"].Rows[0];
 				Assert.Equal("Alfa|22.333.444/0001-55|Rua A, 10|Carlos Agente|Duplicata", linha["Destinatario"] + "|" + linha["CNPDestinatario"] + "|"
 					+ linha["EnderecoDestinatario"] + "|" + linha["AgenteComercial"] + "|" + linha["MeioPagamento"]);
+				Assert.Equal("A", linha["Serie"]);
 				Assert.Equal("1|2|3", Coluna(nota.Tables["Detalhes"], "NumItem"));
 				Assert.Equal("BARRA|LING|Corte", Coluna(nota.Tables["Detalhes"], "Descricao"));
 				Assert.Null(controle.MontarVisualizacaoNFS(99));
@@ -181,7 +183,7 @@ namespace NotasFiscais.Testes
 				ambiente.Executar("UPDATE AgenteComercial SET ComissaoAgenteComercial = 'R' WHERE AutoId = 1");
 				DataSet recebido = controle.AgenteComercial(Marco1, Marco31, 0, new TelosArrayList(), 0.015m, "R");
 				DataRow linha = recebido.Tables["Result"].Rows[0];
-				Assert.Equal("1:100-1:550:90:25:20", recebido.Tables["Result"].Rows.Count + ":" + linha["NumeroNFS"] + ":" + linha["ValorTotalNFS"] + ":" + linha["ICMS"] + ":" + linha["IPI"] + ":" + linha["Fretes"]);
+				Assert.Equal("1:100-1:550,00:90,00:25,00:20,00", recebido.Tables["Result"].Rows.Count + ":" + linha["NumeroNFS"] + ":" + linha["ValorTotalNFS"] + ":" + linha["ICMS"] + ":" + linha["IPI"] + ":" + linha["Fretes"]);
 				DataRow totais = recebido.Tables["Totais"].Rows[0];
 				Assert.Equal(25m, Convert.ToDecimal(totais["TotalIPI"]));
 				Assert.Equal(20.75m, Convert.ToDecimal(totais["Comissao"]));
@@ -204,7 +206,7 @@ namespace NotasFiscais.Testes
 				DataTable todos = controle.ObterDadosFaturamentoSaidaPorMercado(Nenhuma, Nenhuma, null, null, null, null, "", out aviso, 0).Tables["Result"];
 				Assert.Equal("100|100|102|103", Coluna(todos, "NumeroNF"));
 				Assert.Equal("Alfa Ltda|Alfa Ltda|Beta|Gama", Coluna(todos, "Cliente"));
-				Assert.Equal("630|420|310|200", Coluna(todos, "ValorTotalNFS"));
+				Assert.Equal("630,00|420,00|310,00|200,00", Coluna(todos, "ValorTotalNFS"));
 				Assert.Equal("Minas Gerais|Minas Gerais|São Paulo|", Coluna(todos, "UF"));
 				Assert.StartsWith("Atenção!", aviso);
 				DataTable externo = controle.ObterDadosFaturamentoSaidaPorMercado(Nenhuma, Nenhuma, null, null, null, null, "E", out aviso, 0).Tables["Result"];
@@ -253,7 +255,7 @@ namespace NotasFiscais.Testes
 				Assert.Equal("1,500", nota.Tables["Impostos"].Rows[0]["Percentual"]);
 				Assert.Equal("401:10", nota.Tables["Apuracao"].Rows[0]["ContaApuracao"] + ":" + nota.Tables["Apuracao"].Rows[0]["CentroResultado"]);
 				Assert.Equal("2101|1101", Coluna(nota.Tables["Contabilidade"], "Codigo"));
-				Assert.Equal("500:Pendente:2100", nota.Tables["Compromissos"].Rows[0]["Documento"] + ":" + nota.Tables["Compromissos"].Rows[0]["SituacaoCompromisso"]
+				Assert.Equal("500:Pendente:2100,00", nota.Tables["Compromissos"].Rows[0]["Documento"] + ":" + nota.Tables["Compromissos"].Rows[0]["SituacaoCompromisso"]
 					+ ":" + nota.Tables["Compromissos"].Rows[0]["TotalCompromisso"]);
 			}
 		}
@@ -266,10 +268,10 @@ namespace NotasFiscais.Testes
 				ControleRelatorioNotasFiscais controle = new ControleRelatorioNotasFiscais(ambiente.Tpb);
 				DataSet impostos = controle.GerarDadosRelImpostosRetidos(0, 1, 0, Marco1, Marco31, "N");
 				Assert.Equal("100|103", Coluna(impostos.Tables["Result"], "NumeroDoc"));
-				Assert.Equal("1,50|4,62|1,50", Coluna(impostos.Tables["Impostos"], "PercentualBaseCalculo"));
-				Assert.Equal(40.88m, impostos.Tables["TotalImposto"].Rows[0]["Total"]);
+				Assert.Equal("1,50|4,62", Coluna(impostos.Tables["Impostos"], "PercentualBaseCalculo"));
+				Assert.Equal(30.38m, impostos.Tables["TotalImposto"].Rows[0]["Total"]);
 				Assert.Equal("103|200", Coluna(controle.GerarDadosRelImpostosRetidos(0, 0, 0, new DateTime(2024, 3, 5), Marco31, "S").Tables["Result"], "NumeroDoc"));
-				Assert.Equal("", Coluna(controle.GerarDadosRelImpostosRetidos(0, 0, 0, Marco31, Marco31, "S").Tables["Result"], "NumeroDoc"));
+				Assert.Equal("", Coluna(controle.GerarDadosRelImpostosRetidos(0, 0, 0, Marco31, Marco31, "S").Tables["Impostos"], "idNotaFiscal"));
 			}
 		}
 
@@ -280,9 +282,9 @@ namespace NotasFiscais.Testes
 			{
 				DataTable ticket = new ControleRelatorioNotasFiscais(ambiente.Tpb).GerarImpressaoTicket(1, "L-7", "José", "obs").Tables["Result"];
 				Assert.Equal("Produto: Barra fina|Produto: Lingote", Coluna(ticket, "Produto"));
-				Assert.Equal("12000|12000", Coluna(ticket, "TaraVeic"));
+				Assert.Equal("12000,00|12000,00", Coluna(ticket, "TaraVeic"));
 				Assert.Equal("Placa Veiculo: ABC1234-MG", ticket.Rows[0]["PlacaVeiculo"]);
-				Assert.Equal("C - Min. 1,000% / Max. 2,000%\nSi - Min. 10,000% / Max. 30,000%\n", ticket.Rows[1]["Faixa"]);
+				Assert.Equal("C - Min. 1,00% / Max. 2,00%\nSi - Min. 10,00% / Max. 30,00%\n|", Coluna(ticket, "Faixa"));
 			}
 		}
 
@@ -294,19 +296,21 @@ namespace NotasFiscais.Testes
 				ControleRelatorioNotasFiscais controle = new ControleRelatorioNotasFiscais(ambiente.Tpb);
 				DataSet conferencia = controle.ListagemConferenciaNotasFiscais(Nenhuma, Nenhuma, Nenhuma, Nenhuma, Nenhuma, Nenhuma, 0, null, null, "", false, "", 0, "LNF", 0);
 				Assert.Equal("1|3", Coluna(conferencia.Tables["Result"], "IdNota"));
-				Assert.Equal("2100|400", Coluna(conferencia.Tables["Result"], "ValorContabil"));
+				Assert.Equal("2100,00|400,00", Coluna(conferencia.Tables["Result"], "ValorContabil"));
 				Assert.Equal("Barra fina|Frete interno|Lingote", Coluna(conferencia.Tables["Itens"], "DescricaoMaterial"));
-				Assert.Equal("31,5", Coluna(conferencia.Tables["ImpostosRetidos"], "IRValor"));
+				Assert.Equal("31,50", Coluna(conferencia.Tables["ImpostosRetidos"], "IRValor"));
 				Assert.Equal("2101 - Fornecedores|1101 - Estoque", Coluna(conferencia.Tables["ContaContabil"], "ContaContabil"));
-				Assert.Equal("2100", Coluna(conferencia.Tables["Compromissos"], "CompromissoValor"));
-				Assert.Equal("3|1", Coluna(controle.ListagemConferenciaNotasFiscais(Nenhuma, Nenhuma, Nenhuma, Nenhuma, Nenhuma, Nenhuma, 0, null, null, "", true, "", 0, "RNF", 0).Tables["Result"], "IdNota"));
+				Assert.Equal("2100,00", Coluna(conferencia.Tables["Compromissos"], "CompromissoValor"));
+				DataSet semItens = controle.ListagemConferenciaNotasFiscais(Nenhuma, Nenhuma, Nenhuma, Nenhuma, Nenhuma, Nenhuma, 0, null, null, "", true, "", 0, "RNF", 0);
+				Assert.Equal("3|1", Coluna(semItens.Tables["Result"], "IdNota"));
+				Assert.Equal(0, semItens.Tables["Itens"].Rows.Count);
 
 				TelosArrayList almoxarifados = new TelosArrayList();
 				almoxarifados.Add(1);
 				TelosArrayList tipos = new TelosArrayList();
 				tipos.Add(2);
 				DataTable carvao = controle.ListagemConferenciaNotasFiscais(Marco1, Marco31, Nenhuma, Nenhuma, Nenhuma, Marco31, 2, almoxarifados, tipos, "", false, "C", 1, "ENF", 1).Tables["Result"];
-				Assert.Equal("1:20", carvao.Rows[0]["IdNota"] + ":" + carvao.Rows[0]["Volume"]);
+				Assert.Equal("1:20,00", carvao.Rows[0]["IdNota"] + ":" + carvao.Rows[0]["Volume"]);
 				Assert.Equal(1, carvao.Rows.Count);
 			}
 		}
@@ -319,8 +323,8 @@ namespace NotasFiscais.Testes
 				ControleRelatorioNotasFiscais controle = new ControleRelatorioNotasFiscais(ambiente.Tpb);
 				DataTable todas = controle.ObterDadosListagemConferenciaNFS(Marco1, Marco31, 0, "", null).Tables["Result"];
 				Assert.Equal("100|101|102|103", Coluna(todas, "NumeroNF"));
-				Assert.Equal("1000|500|300|0", Coluna(todas, "BaseCalcICMS"));
-				Assert.Equal("1100|500|300|200", Coluna(todas, "ValorContabil"));
+				Assert.Equal("1000,00|500,00|300,00|0,00", Coluna(todas, "BaseCalcICMS"));
+				Assert.Equal("1100,00|500,00|300,00|200,00", Coluna(todas, "ValorContabil"));
 				Assert.Equal("Alfa|Beta|Beta|Gama", Coluna(todas, "Cliente"));
 				TelosArrayList tipos = new TelosArrayList();
 				tipos.Add(1);
@@ -336,7 +340,7 @@ namespace NotasFiscais.Testes
 				DataTable tabela = new ControleRelatorioNotasFiscais(ambiente.Tpb).ObterListagemNotasFiscais(Nenhuma, Nenhuma, 2, 0, "F", 0).Tables["Result"];
 				DataRow linha = tabela.Rows[0];
 				Assert.Equal(1, tabela.Rows.Count);
-				Assert.Equal("500|77|Delta Carvão|58|60|100|25,5|2100|Delta Carvão0000000500", linha["NumeroNota"] + "|" + linha["NumeroTicket"] + "|" + linha["FornecedorTicket"] + "|"
+				Assert.Equal("500|77|Delta Carvão|58,00|60,00|100,00|25,50|2100,00|Delta Carvão0000000500", linha["NumeroNota"] + "|" + linha["NumeroTicket"] + "|" + linha["FornecedorTicket"] + "|"
 					+ linha["VolumeNota"] + "|" + linha["VolumeTicket"] + "|" + linha["Preco"] + "|" + linha["PesoTonelada"] + "|" + linha["ValorContabil"] + "|" + linha["Ordenacao"]);
 			}
 		}
@@ -348,7 +352,7 @@ namespace NotasFiscais.Testes
 			{
 				ControleRelatorioNotasFiscais controle = new ControleRelatorioNotasFiscais(ambiente.Tpb);
 				DataRow linha = controle.ObterDadosControleEntradaCarvao(Marco1, Marco31, 2).Tables["Result"].Rows[0];
-				Assert.Equal("18|Delta Carvão|SP|500|270|1500|2100|600|F", linha["Aliquota"] + "|" + linha["Emitente"] + "|" + linha["Estado"] + "|" + linha["Numero"] + "|"
+				Assert.Equal("18,00|Delta Carvão|SP|500|270,00|1500,00|2100,00|600,00|F", linha["Aliquota"] + "|" + linha["Emitente"] + "|" + linha["Estado"] + "|" + linha["Numero"] + "|"
 					+ linha["Imposto"] + "|" + linha["ValorBase"] + "|" + linha["ValorContabil"] + "|" + linha["Outras"] + "|" + linha["TipoPessoa"]);
 				Assert.Equal(0, controle.ObterDadosControleEntradaCarvao(Marco1, Marco31, 1).Tables["Result"].Rows.Count);
 			}

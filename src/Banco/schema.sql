@@ -765,8 +765,8 @@ CREATE TABLE ModeloImpressaoFatura (
 	TelosRgDt TEXT,
 	TelosRgUs TEXT,
 	TamanhoFonte INTEGER,
-	Altura NUMERIC,
-	Largura NUMERIC
+	Altura INTEGER,
+	Largura INTEGER
 );
 
 CREATE TABLE ModeloImpressaoNF (

@@ -76,7 +76,7 @@ namespace PelsaZa.OfficeManager.ControleGn
 
 		/// <summary>
 		/// A whole number in words: groups of three digits with mil, milhão and bilhão, joined
-		/// by "e" before a last group under a hundred or of round hundreds.
+		/// by "e" before a rest whose only non-zero group is under a hundred or of round hundreds.
 		/// </summary>
 		private static string NumeroPorExtenso(long numero)
 		{
@@ -103,7 +103,12 @@ namespace PelsaZa.OfficeManager.ControleGn
 					{
 						return texto;
 					}
-					return texto + (resto < 100 || (resto < 1000 && resto % 100 == 0) ? " e " : " ") + NumeroPorExtenso(resto);
+					long grupo = resto;
+					while (grupo % 1000 == 0)
+					{
+						grupo /= 1000;
+					}
+					return texto + (grupo < 100 || (grupo < 1000 && grupo % 100 == 0) ? " e " : " ") + NumeroPorExtenso(resto);
 				}
 			}
 			return string.Empty;

@@ -12,8 +12,8 @@ namespace PelsaZa.SGE.Entidade
 
 		public int AutoID { get { return AutoId; } set { AutoId = value; } }
 		public int TamanhoFonte { get { return Obter<int>(); } set { Atribuir(value); } }
-		public decimal Altura { get { return Obter<decimal>(); } set { Atribuir(value); } }
-		public decimal Largura { get { return Obter<decimal>(); } set { Atribuir(value); } }
+		public int Altura { get { return Obter<int>(); } set { Atribuir(value); } }
+		public int Largura { get { return Obter<int>(); } set { Atribuir(value); } }
 		public PosicoesCampoFatura CamposDoModelo { get { return Colecao<PosicoesCampoFatura>("ModeloImpressaoCampo"); } }
 	}
 

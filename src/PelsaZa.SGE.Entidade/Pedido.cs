@@ -15,7 +15,6 @@ namespace PelsaZa.SGE.Entidade
 		public string PedidoAgenteComercial { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string Redespacho { get { return Obter<string>(); } set { Atribuir(value); } }
 		public Cliente ClientePedido { get { return Referencia<Cliente>(); } set { Atribuir(value); } }
-		public const string Numero_Name = "Numero";
 	}
 
 	public class Pedidos : TelosPersistentCollection<Pedido>

@@ -16,6 +16,14 @@ namespace PelsaZa.SGE.Entidade
 		public int ProximoNumero { get { return Obter<int>(); } set { Atribuir(value); } }
 		public ModeloImpressaoNF ModeloImpressao { get { return Referencia<ModeloImpressaoNF>(); } set { Atribuir(value); } }
 		public const string ModeloImpressao_Name = "ModeloImpressao";
+
+		/// <summary>
+		/// The series as the reports show it: its text.
+		/// </summary>
+		public override string PsFormat()
+		{
+			return this.Serie;
+		}
 	}
 
 	public class SeriesNotasFiscais : TelosPersistentCollection<SerieNotaFiscal>

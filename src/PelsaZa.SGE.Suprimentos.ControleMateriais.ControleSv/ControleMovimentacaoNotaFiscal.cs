@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using PelsaZa.SGE.Entidade;
 using Telos.Server.Control;
 using Telos.Server.Persistence;
@@ -77,12 +78,13 @@ namespace PelsaZa.SGE.Suprimentos.ControleMateriais.ControleSv
 		/// A complementary invoice adds value, not quantity: each of its product items enters
 		/// with quantity 0 and its cost into the storeroom of the mother invoice's item of the
 		/// same material, raising that balance's average cost. A material that the mother
-		/// invoice does not have is refused.
+		/// invoice does not have refuses the whole complement before anything is posted.
 		/// </summary>
 		public void GerarMovimentacaoNFEComplementar(NotaFiscalEntrada nfeComplementar, NotaFiscalEntrada nfeMae)
 		{
 			ControleDocumentoEstoque cDocEst = new ControleDocumentoEstoque(this.telosPb);
 			DocumentoEstoque documento = null;
+			Hashtable itensMae = new Hashtable();
 			foreach (ItemNFEProduto item in nfeComplementar.ItensNotaFiscalEntrada)
 			{
 				if (item.MaterialItem == null)
@@ -100,6 +102,15 @@ namespace PelsaZa.SGE.Suprimentos.ControleMateriais.ControleSv
 				if (itemMae == null)
 				{
 					throw new Exception("O material " + item.MaterialItem.Codigo + " não consta da nota fiscal mãe " + nfeMae.Numero + ".");
+				}
+				itensMae[item] = itemMae;
+			}
+			foreach (ItemNFEProduto item in nfeComplementar.ItensNotaFiscalEntrada)
+			{
+				ItemNFEProduto itemMae = (ItemNFEProduto)itensMae[item];
+				if (itemMae == null)
+				{
+					continue;
 				}
 				if (documento == null)
 				{

@@ -146,6 +146,11 @@ namespace Telos.Server.Persistence
 			{
 				return Convert.ToString(bruto, CultureInfo.InvariantCulture);
 			}
+			if (tipo == typeof(decimal))
+			{
+				// Money columns hold two places: a value reads back with at least two.
+				return Convert.ToDecimal(bruto, CultureInfo.InvariantCulture) + 0.00m;
+			}
 			return Convert.ChangeType(bruto, tipo, CultureInfo.InvariantCulture);
 		}
 	}
