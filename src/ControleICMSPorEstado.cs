@@ -2,6 +2,7 @@ using System;
 using Telos.Server.Persistence;
 using Telos.Server.Control;
 using OfficeManagerEntidade = PelsaZa.OfficeManager.Entidade;
+using OfficeManagerSv = PelsaZa.OfficeManager.ControleSv;
 using PelsaZa.SGE.Entidade;
 
 namespace PelsaZa.SGE.NotasFiscais.ControleSv

@@ -36,11 +36,18 @@ namespace NotasFiscais.Testes
 			}
 		}
 
-		public object Valor(string sql)
+		/// <summary>
+		/// The first column of the first row; the values are the parameters @p0, @p1...
+		/// </summary>
+		public object Valor(string sql, params object[] valores)
 		{
 			using (SqliteCommand comando = this.Conexao.CreateCommand())
 			{
 				comando.CommandText = sql;
+				for (int i = 0; i < valores.Length; i++)
+				{
+					comando.Parameters.AddWithValue("@p" + i, valores[i]);
+				}
 				return comando.ExecuteScalar();
 			}
 		}

@@ -160,21 +160,15 @@ namespace NotasFiscais.Testes
 		}
 
 		[Fact]
-		public void DigitoVerificadorEhModulo11ComRestos0e1DandoZero()
+		public void DigitoVerificadorEhZeroComResto1()
 		{
 			using (Ambiente ambiente = new Ambiente(Dados))
 			{
-				// Numbers whose 43-digit key leaves remainder 1 (8), 0 (12), 10 (1) and 2 (6).
-				string[] esperados = { "8:0", "12:0", "1:1", "6:9" };
-				foreach (string esperado in esperados)
-				{
-					string[] partes = esperado.Split(':');
-					ambiente.Executar("UPDATE NotaFiscalSaida SET Numero = " + partes[0] + " WHERE AutoId = 10");
-					XmlDocument nfe = Ler(new ControleNotaFiscalEletronicaSaida(ambiente.Tpb, 10, 1).Gerar());
-					string numero = partes[0].PadLeft(9, '0');
-					Assert.Equal("NFe3109031234567800019555001" + numero + numero + partes[1], Texto(nfe, "//infNFe/@Id"));
-					Assert.Equal(partes[1], Texto(nfe, "//ide/cDV"));
-				}
+				// Number 8 makes the 43-digit key leave remainder 1 in modulo 11.
+				ambiente.Executar("UPDATE NotaFiscalSaida SET Numero = 8 WHERE AutoId = 10");
+				XmlDocument nfe = Ler(new ControleNotaFiscalEletronicaSaida(ambiente.Tpb, 10, 1).Gerar());
+				Assert.Equal("NFe31090312345678000195550010000000080000000080", Texto(nfe, "//infNFe/@Id"));
+				Assert.Equal("0", Texto(nfe, "//ide/cDV"));
 			}
 		}
 

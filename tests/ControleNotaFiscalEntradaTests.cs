@@ -53,7 +53,7 @@ namespace NotasFiscais.Testes
 
 		private static string Saldo(Ambiente ambiente, int material)
 		{
-			return Convert.ToString(ambiente.Valor("SELECT Quantidade || '/' || ValorTotal || '/' || CustoMedio FROM SaldoEstoque WHERE MaterialSaldo = " + material));
+			return Convert.ToString(ambiente.Valor("SELECT Quantidade || '/' || ValorTotal || '/' || CustoMedio FROM SaldoEstoque WHERE MaterialSaldo = @p0", material));
 		}
 
 		private static string Linha(Ambiente ambiente, string sql)

@@ -53,15 +53,15 @@ namespace NotasFiscais.Testes
 			INSERT INTO AtendimentoLote (ItemNFSAtendimento, LoteAtendimento, QuantidadeAtendida) VALUES (1, 1, 30), (2, 2, 15), (2, 1, 5);
 			INSERT INTO AtendimentoCorrida (ItemNFSAtendimento, CorridaAtendimento, QuantidadeAtendida) VALUES (1, 1, 10), (1, 2, 4);";
 
-		private static string Linhas(Ambiente ambiente, string expressao, string tabela)
+		private static string Linhas(Ambiente ambiente, string expressao, string tabela, params object[] valores)
 		{
-			return Convert.ToString(ambiente.Valor("SELECT group_concat(" + expressao + ", ' ') FROM (SELECT * FROM " + tabela + " ORDER BY AutoId)"));
+			return Convert.ToString(ambiente.Valor("SELECT group_concat(" + expressao + ", ' ') FROM (SELECT * FROM " + tabela + " ORDER BY AutoId)", valores));
 		}
 
 		private static string Recebiveis(Ambiente ambiente, int nota)
 		{
 			return Linhas(ambiente, "NumeroDocumento || '=' || ValorDocumentoReceber || '@' || substr(DataVencimentoDocumento, 1, 10)",
-				"DocumentosReceber WHERE NumeroDocumento LIKE '" + nota + "/%'");
+				"DocumentosReceber WHERE NumeroDocumento LIKE @p0", nota + "/%");
 		}
 
 		[Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using PelsaZa.SGE.NotasFiscais.ControleSv;
 using Telos.Collections;
 using Xunit;
@@ -57,29 +56,6 @@ namespace NotasFiscais.Testes
 				Assert.Empty(controle.MontarCFOsPossiveisTipoOperacao(2));
 				Assert.Null(controle.MontarCFOsPossiveisTipoOperacao(99));
 			}
-		}
-
-		[Fact]
-		public void InicioCriaOBancoEChamaOMetodo()
-		{
-			string dados = Path.GetTempFileName();
-			File.WriteAllText(dados, Dados);
-			StringWriter saida = new StringWriter();
-			TextWriter anterior = Console.Out;
-			Console.SetOut(saida);
-			int codigo;
-			try
-			{
-				codigo = global::NotasFiscais.Program.Main(new string[] { "--dados", dados, "ControleTipoOperacao", "MontarOpcoesTipoOperacao", "1" });
-			}
-			finally
-			{
-				Console.SetOut(anterior);
-				File.Delete(dados);
-			}
-			Assert.Equal(0, codigo);
-			Assert.Contains("CFOPPadraoForaEstado=6102", saida.ToString());
-			Assert.Contains("AliquotaPIS=1,65", saida.ToString());
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace PelsaZa.OfficeManager.ControleGn
 			{
 				return Convert.ToUInt64(digitos).ToString(@"00\.000\.000\/0000\-00");
 			}
-			return documento ?? string.Empty;
+			return documento == null ? string.Empty : documento;
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace PelsaZa.OfficeManager.ControleGn
 			{
 				return digitos.Substring(0, 5) + "-" + digitos.Substring(5);
 			}
-			return cep ?? string.Empty;
+			return cep == null ? string.Empty : cep;
 		}
 
 		/// <summary>

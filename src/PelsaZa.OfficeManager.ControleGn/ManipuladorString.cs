@@ -15,7 +15,7 @@ namespace PelsaZa.OfficeManager.ControleGn
 		public static string RemoverAcentuacao(string texto)
 		{
 			StringBuilder resultado = new StringBuilder();
-			foreach (char letra in (texto ?? string.Empty).Normalize(NormalizationForm.FormD))
+			foreach (char letra in (texto == null ? string.Empty : texto).Normalize(NormalizationForm.FormD))
 			{
 				if (CharUnicodeInfo.GetUnicodeCategory(letra) != UnicodeCategory.NonSpacingMark)
 				{
@@ -31,7 +31,7 @@ namespace PelsaZa.OfficeManager.ControleGn
 		public static string RetornaTextoSemFormatacao(string texto)
 		{
 			StringBuilder resultado = new StringBuilder();
-			foreach (char letra in texto ?? string.Empty)
+			foreach (char letra in texto == null ? string.Empty : texto)
 			{
 				if (char.IsLetterOrDigit(letra))
 				{
@@ -43,7 +43,7 @@ namespace PelsaZa.OfficeManager.ControleGn
 
 		public static string InsereZeroEsquerda(string texto, int tamanho)
 		{
-			return (texto ?? string.Empty).PadLeft(tamanho, '0');
+			return (texto == null ? string.Empty : texto).PadLeft(tamanho, '0');
 		}
 
 		/// <summary>
@@ -51,7 +51,7 @@ namespace PelsaZa.OfficeManager.ControleGn
 		/// </summary>
 		public static string ObterSubstring(string texto, int tamanho)
 		{
-			texto = texto ?? string.Empty;
+			texto = texto == null ? string.Empty : texto;
 			return texto.Length > tamanho ? texto.Substring(0, tamanho) : texto;
 		}
 	}

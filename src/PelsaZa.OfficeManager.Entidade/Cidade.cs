@@ -13,9 +13,4 @@ namespace PelsaZa.OfficeManager.Entidade
 		public string CodigoIBGE { get { return Obter<string>(); } set { Atribuir(value); } }
 		public Estado EstadoMunicipio { get { return Referencia<Estado>(); } set { Atribuir(value); } }
 	}
-
-	public class Cidades : TelosPersistentCollection<Cidade>
-	{
-		public Cidades(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

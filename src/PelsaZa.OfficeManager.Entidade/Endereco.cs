@@ -36,7 +36,7 @@ namespace PelsaZa.OfficeManager.Entidade
 			{
 				texto += " - " + this.Bairro;
 			}
-			return texto ?? string.Empty;
+			return texto;
 		}
 	}
 

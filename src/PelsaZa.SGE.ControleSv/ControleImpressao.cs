@@ -139,7 +139,7 @@ namespace PelsaZa.SGE.ControleSv
 		protected string ObterQuebraLinhaFormatado(string texto, int colunas)
 		{
 			StringBuilder resultado = new StringBuilder();
-			foreach (string paragrafo in (texto ?? string.Empty).Replace("\r", string.Empty).Split('\n'))
+			foreach (string paragrafo in (texto == null ? string.Empty : texto).Replace("\r", string.Empty).Split('\n'))
 			{
 				string linha = string.Empty;
 				foreach (string palavra in paragrafo.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
@@ -223,7 +223,7 @@ namespace PelsaZa.SGE.ControleSv
 			string pasta = Path.Combine(pathAplicacao, "Bin", "ModelosImpressao");
 			if (Directory.Exists(pasta))
 			{
-				string[] nomes = Directory.GetFiles(pasta, (prefixo ?? string.Empty) + "*.xml");
+				string[] nomes = Directory.GetFiles(pasta, (prefixo == null ? string.Empty : prefixo) + "*.xml");
 				Array.Sort(nomes, StringComparer.Ordinal);
 				foreach (string nome in nomes)
 				{

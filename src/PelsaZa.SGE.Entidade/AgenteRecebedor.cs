@@ -9,9 +9,4 @@ namespace PelsaZa.SGE.Entidade
 	{
 		public AgenteRecebedor(TelosPersistenceBroker tpb) : base(tpb) { }
 	}
-
-	public class AgentesRecebedores : TelosPersistentCollection<AgenteRecebedor>
-	{
-		public AgentesRecebedores(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

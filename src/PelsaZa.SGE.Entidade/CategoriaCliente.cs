@@ -11,9 +11,4 @@ namespace PelsaZa.SGE.Entidade
 
 		public string Codigo { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class CategoriasCliente : TelosPersistentCollection<CategoriaCliente>
-	{
-		public CategoriasCliente(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -12,9 +12,4 @@ namespace PelsaZa.SGE.Entidade
 		public string CodigoReduzido { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string Descricao { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class CentrosApuracao : TelosPersistentCollection<CentroApuracao>
-	{
-		public CentrosApuracao(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -14,9 +14,4 @@ namespace PelsaZa.SGE.Entidade
 		public string Descricao { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string Genero { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class ClassificacoesFiscais : TelosPersistentCollection<ClassificacaoFiscal>
-	{
-		public ClassificacoesFiscais(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

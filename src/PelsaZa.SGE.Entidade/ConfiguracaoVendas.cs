@@ -13,9 +13,4 @@ namespace PelsaZa.SGE.Entidade
 		public bool UsarTabelaPrecoOrcamento { get { return Obter<bool>(); } set { Atribuir(value); } }
 		public CategoriaCliente CategoriaClienteAtacadista { get { return Referencia<CategoriaCliente>(); } set { Atribuir(value); } }
 	}
-
-	public class ConfiguracoesVendas : TelosPersistentCollection<ConfiguracaoVendas>
-	{
-		public ConfiguracoesVendas(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -20,9 +20,4 @@ namespace PelsaZa.SGE.Entidade
 			return this.CodigoReduzido + " - " + this.Descricao;
 		}
 	}
-
-	public class ContasContabeis : TelosPersistentCollection<ContaContabil>
-	{
-		public ContasContabeis(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

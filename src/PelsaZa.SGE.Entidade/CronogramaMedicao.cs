@@ -11,9 +11,4 @@ namespace PelsaZa.SGE.Entidade
 
 		public int AutoID { get { return AutoId; } set { AutoId = value; } }
 	}
-
-	public class CronogramasMedicao : TelosPersistentCollection<CronogramaMedicao>
-	{
-		public CronogramasMedicao(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

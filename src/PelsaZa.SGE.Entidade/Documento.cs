@@ -32,7 +32,7 @@ namespace PelsaZa.SGE.Entidade
 		/// </summary>
 		public override string PsFormat()
 		{
-			return this.NumeroDocumento ?? string.Empty;
+			return this.NumeroDocumento;
 		}
 	}
 

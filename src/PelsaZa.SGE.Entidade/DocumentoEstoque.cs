@@ -16,9 +16,4 @@ namespace PelsaZa.SGE.Entidade
 		public string Historico { get { return Obter<string>(); } set { Atribuir(value); } }
 		public bool Estornado { get { return Obter<bool>(); } set { Atribuir(value); } }
 	}
-
-	public class DocumentosEstoque : TelosPersistentCollection<DocumentoEstoque>
-	{
-		public DocumentosEstoque(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

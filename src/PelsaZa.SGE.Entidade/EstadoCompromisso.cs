@@ -21,9 +21,4 @@ namespace PelsaZa.SGE.Entidade
 			return this.Exists();
 		}
 	}
-
-	public class EstadosCompromisso : TelosPersistentCollection<EstadoCompromisso>
-	{
-		public EstadosCompromisso(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -17,9 +17,4 @@ namespace PelsaZa.SGE.Entidade
 		public CondicaoPagamento CondicaoPagamentoFatura { get { return Referencia<CondicaoPagamento>(); } set { Atribuir(value); } }
 		public FaturasNotaFiscal NotasFiscaisFatura { get { return Colecao<FaturasNotaFiscal>("FaturaNota"); } }
 	}
-
-	public class Faturas : TelosPersistentCollection<Fatura>
-	{
-		public Faturas(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -27,9 +27,4 @@ namespace PelsaZa.SGE.Entidade
 			historico.Update();
 		}
 	}
-
-	public class HistoricosDocumento : TelosPersistentCollection<HistoricoDocumento>
-	{
-		public HistoricosDocumento(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -15,9 +15,4 @@ namespace PelsaZa.SGE.Entidade
 		public string DescricaoHistorico { get { return Obter<string>(); } set { Atribuir(value); } }
 		public Responsavel ResponsavelHistorico { get { return Referencia<Responsavel>(); } set { Atribuir(value); } }
 	}
-
-	public class HistoricosDocumentosReceber : TelosPersistentCollection<HistoricoDocumentosReceber>
-	{
-		public HistoricosDocumentosReceber(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -16,9 +16,4 @@ namespace PelsaZa.SGE.Entidade
 		public decimal PercentualBaseCalculo { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public decimal ValorBaseCalculo { get { return Obter<decimal>(); } set { Atribuir(value); } }
 	}
-
-	public class ImpostosRecebidos : TelosPersistentCollection<ImpostoRecebido>
-	{
-		public ImpostosRecebidos(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

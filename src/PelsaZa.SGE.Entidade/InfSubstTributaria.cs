@@ -14,9 +14,4 @@ namespace PelsaZa.SGE.Entidade
 		public Estado EstadoDestino { get { return Referencia<Estado>(); } set { Atribuir(value); } }
 		public string InscEstSubstTrib { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class InfsSubstTributaria : TelosPersistentCollection<InfSubstTributaria>
-	{
-		public InfsSubstTributaria(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

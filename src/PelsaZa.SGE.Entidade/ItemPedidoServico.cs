@@ -14,9 +14,4 @@ namespace PelsaZa.SGE.Entidade
 		public decimal QuantidadeFaturadaNF { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public string SituacaoFaturamentoItemPedido { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class ItensPedidoServico : TelosPersistentCollection<ItemPedidoServico>
-	{
-		public ItensPedidoServico(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -20,7 +20,7 @@ namespace PelsaZa.SGE.Entidade
 		/// </summary>
 		public override string PsFormat()
 		{
-			return this.Descricao ?? string.Empty;
+			return this.Descricao;
 		}
 	}
 

@@ -16,9 +16,4 @@ namespace PelsaZa.SGE.Entidade
 		public int Largura { get { return Obter<int>(); } set { Atribuir(value); } }
 		public PosicoesCampoFatura CamposDoModelo { get { return Colecao<PosicoesCampoFatura>("ModeloImpressaoCampo"); } }
 	}
-
-	public class ModelosImpressaoFatura : TelosPersistentCollection<ModeloImpressaoFatura>
-	{
-		public ModelosImpressaoFatura(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -16,9 +16,4 @@ namespace PelsaZa.SGE.Entidade
 		public int TamanhoFonte { get { return Obter<int>(); } set { Atribuir(value); } }
 		public string TipoNota { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class ModelosImpressaoNF : TelosPersistentCollection<ModeloImpressaoNF>
-	{
-		public ModelosImpressaoNF(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -15,9 +15,4 @@ namespace PelsaZa.SGE.Entidade
 		public AgenteRecebedor AgenteRecebedorOcorrencia { get { return Referencia<AgenteRecebedor>(); } set { Atribuir(value); } }
 		public TipoRecebimento TipoRecebimentoOcorrencia { get { return Referencia<TipoRecebimento>(); } set { Atribuir(value); } }
 	}
-
-	public class Ocorrencias : TelosPersistentCollection<Ocorrencia>
-	{
-		public Ocorrencias(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -15,9 +15,4 @@ namespace PelsaZa.SGE.Entidade
 		public CondicaoPagamento CondicaoPagamentoOrdem { get { return Referencia<CondicaoPagamento>(); } set { Atribuir(value); } }
 		public DateTime DataEntrega { get { return Obter<DateTime>(); } set { Atribuir(value); } }
 	}
-
-	public class OrdensCompra : TelosPersistentCollection<OrdemCompra>
-	{
-		public OrdensCompra(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

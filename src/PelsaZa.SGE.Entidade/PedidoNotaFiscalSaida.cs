@@ -9,7 +9,6 @@ namespace PelsaZa.SGE.Entidade
 	{
 		public PedidoNotaFiscalSaida(TelosPersistenceBroker tpb) : base(tpb) { }
 
-		public int AutoID { get { return AutoId; } set { AutoId = value; } }
 		public NotaFiscalSaida NFS { get { return Referencia<NotaFiscalSaida>(); } set { Atribuir(value); } }
 		public Pedido PedidoFaturado { get { return Referencia<Pedido>(); } set { Atribuir(value); } }
 		public const string NFS_Name = "NFS";

@@ -16,9 +16,4 @@ namespace PelsaZa.SGE.Entidade
 		public decimal Valor { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public string Historico { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class PreLancsCPApuracao : TelosPersistentCollection<PreLancCPApuracao>
-	{
-		public PreLancsCPApuracao(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

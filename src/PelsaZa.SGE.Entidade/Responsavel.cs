@@ -12,9 +12,4 @@ namespace PelsaZa.SGE.Entidade
 		public string Codigo { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string Nome { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class Responsaveis : TelosPersistentCollection<Responsavel>
-	{
-		public Responsaveis(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

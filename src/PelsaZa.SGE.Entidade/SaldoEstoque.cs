@@ -16,9 +16,4 @@ namespace PelsaZa.SGE.Entidade
 		public decimal ValorTotal { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public decimal CustoMedio { get { return Obter<decimal>(); } set { Atribuir(value); } }
 	}
-
-	public class SaldosEstoque : TelosPersistentCollection<SaldoEstoque>
-	{
-		public SaldosEstoque(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

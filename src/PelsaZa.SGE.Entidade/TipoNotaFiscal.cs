@@ -9,9 +9,4 @@ namespace PelsaZa.SGE.Entidade
 	{
 		public TipoNotaFiscal(TelosPersistenceBroker tpb) : base(tpb) { }
 	}
-
-	public class TiposNotaFiscal : TelosPersistentCollection<TipoNotaFiscal>
-	{
-		public TiposNotaFiscal(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

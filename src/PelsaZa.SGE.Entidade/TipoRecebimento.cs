@@ -9,9 +9,4 @@ namespace PelsaZa.SGE.Entidade
 	{
 		public TipoRecebimento(TelosPersistenceBroker tpb) : base(tpb) { }
 	}
-
-	public class TiposRecebimento : TelosPersistentCollection<TipoRecebimento>
-	{
-		public TiposRecebimento(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -11,9 +11,4 @@ namespace PelsaZa.SGE.Entidade
 
 		public FaixasVariante FaixasVariante { get { return Colecao<FaixasVariante>("VarianteFaixa"); } }
 	}
-
-	public class Variantes : TelosPersistentCollection<Variante>
-	{
-		public Variantes(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

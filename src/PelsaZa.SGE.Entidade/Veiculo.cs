@@ -14,9 +14,4 @@ namespace PelsaZa.SGE.Entidade
 		public string Marca { get { return Obter<string>(); } set { Atribuir(value); } }
 		public Cidade Cidade { get { return Referencia<Cidade>(); } set { Atribuir(value); } }
 	}
-
-	public class Veiculos : TelosPersistentCollection<Veiculo>
-	{
-		public Veiculos(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

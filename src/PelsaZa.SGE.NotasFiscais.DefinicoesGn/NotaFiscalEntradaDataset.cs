@@ -56,7 +56,7 @@ namespace PelsaZa.SGE.NotasFiscais.DefinicoesGn
 			public string StatusNota
 			{
 				get { return this["StatusNota"] as string; }
-				set { this["StatusNota"] = (object)value ?? DBNull.Value; }
+				set { this["StatusNota"] = value == null ? (object)DBNull.Value : value; }
 			}
 		}
 	}

@@ -57,7 +57,7 @@ namespace PelsaZa.SGE.NotasFiscais.DefinicoesGn
 			public string EmpresaContribuinteIPI
 			{
 				get { return this["EmpresaContribuinteIPI"] as string; }
-				set { this["EmpresaContribuinteIPI"] = (object)value ?? DBNull.Value; }
+				set { this["EmpresaContribuinteIPI"] = value == null ? (object)DBNull.Value : value; }
 			}
 		}
 
@@ -89,13 +89,13 @@ namespace PelsaZa.SGE.NotasFiscais.DefinicoesGn
 			public string Nome
 			{
 				get { return this["Nome"] as string; }
-				set { this["Nome"] = (object)value ?? DBNull.Value; }
+				set { this["Nome"] = value == null ? (object)DBNull.Value : value; }
 			}
 
 			public string Valor
 			{
 				get { return this["Valor"] as string; }
-				set { this["Valor"] = (object)value ?? DBNull.Value; }
+				set { this["Valor"] = value == null ? (object)DBNull.Value : value; }
 			}
 		}
 	}

@@ -12,9 +12,4 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 		public string Codigo { get { return Obter<string>(); } set { Atribuir(value); } }
 		public string Descricao { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class ClassesCarvao : TelosPersistentCollection<ClasseCarvao>
-	{
-		public ClassesCarvao(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

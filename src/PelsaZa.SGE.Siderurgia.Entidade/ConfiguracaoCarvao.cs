@@ -13,9 +13,4 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 		public Empresa EmpresaConfigurada { get { return Referencia<Empresa>(); } set { Atribuir(value); } }
 		public ImpostoNaFonte ContribuicaoSocial { get { return Referencia<ImpostoNaFonte>(); } set { Atribuir(value); } }
 	}
-
-	public class ConfiguracoesCarvao : TelosPersistentCollection<ConfiguracaoCarvao>
-	{
-		public ConfiguracoesCarvao(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -12,9 +12,4 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 
 		public ItemPedidoProduto ItemPedidoCorrida { get { return Referencia<ItemPedidoProduto>(); } set { Atribuir(value); } }
 	}
-
-	public class Corridas : TelosPersistentCollection<Corrida>
-	{
-		public Corridas(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

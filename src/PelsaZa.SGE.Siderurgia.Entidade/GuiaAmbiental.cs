@@ -12,9 +12,4 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 		public string Numero { get { return Obter<string>(); } set { Atribuir(value); } }
 		public TipoGuiaAmbiental TipoGuia { get { return Referencia<TipoGuiaAmbiental>(); } set { Atribuir(value); } }
 	}
-
-	public class GuiasAmbientais : TelosPersistentCollection<GuiaAmbiental>
-	{
-		public GuiasAmbientais(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

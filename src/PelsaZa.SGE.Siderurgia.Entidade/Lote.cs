@@ -13,9 +13,4 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 		public decimal Saldo { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public ItemPedidoProduto ItemPedidoLote { get { return Referencia<ItemPedidoProduto>(); } set { Atribuir(value); } }
 	}
-
-	public class Lotes : TelosPersistentCollection<Lote>
-	{
-		public Lotes(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

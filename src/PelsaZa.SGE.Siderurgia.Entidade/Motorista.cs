@@ -12,9 +12,4 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 
 		public Pessoa PessoaMotorista { get { return Referencia<Pessoa>(); } set { Atribuir(value); } }
 	}
-
-	public class Motoristas : TelosPersistentCollection<Motorista>
-	{
-		public Motoristas(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -16,9 +16,4 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 		public decimal PesoLiquido { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public decimal Metragem { get { return Obter<decimal>(); } set { Atribuir(value); } }
 	}
-
-	public class NotasFiscaisFornecedor : TelosPersistentCollection<NotaFiscalFornecedor>
-	{
-		public NotasFiscaisFornecedor(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }

@@ -11,9 +11,4 @@ namespace PelsaZa.SGE.Siderurgia.Entidade
 
 		public string Codigo { get { return Obter<string>(); } set { Atribuir(value); } }
 	}
-
-	public class TiposGuiaAmbiental : TelosPersistentCollection<TipoGuiaAmbiental>
-	{
-		public TiposGuiaAmbiental(TelosPersistenceBroker tpb) : base(tpb) { }
-	}
 }
