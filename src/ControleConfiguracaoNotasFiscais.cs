@@ -65,15 +65,15 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			serieNotaFiscalTemp.ConfiguracaoNotaFiscal = this.configNotasFiscaisEmpresaCorrente;
 			serieNotaFiscalTemp.Serie = serieNotaFiscal;
 
-			// Any type other than "F" uses the "E" series whenever NumeradorNFE is "S". This is
-			// unlike the update and listing methods, which also require the type to be "E".
+			// Entry notes take the "E" series only when NumeradorNFE is "S", as in the update and
+			// listing methods; other types use the "S" series.
 			if (tipoNotaFiscal == "F")
 			{
 				serieNotaFiscalTemp.EntradaSaida = "F";
 			}
 			else
 			{
-				if (this.configNotasFiscaisEmpresaCorrente.NumeradorNFE == "S")
+				if (tipoNotaFiscal == "E" && this.configNotasFiscaisEmpresaCorrente.NumeradorNFE == "S")
 				{
 					serieNotaFiscalTemp.EntradaSaida = "E";
 				}

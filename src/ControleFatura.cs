@@ -218,9 +218,22 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                             FaturasNotaFiscal faturaNE = fat.NotasFiscaisFatura;           
                             // Writes up to one output line per template line from LI to LF, with
                             // up to two invoice numbers and their values on each line. It stops
-                            // early when the invoices run out.
+                            // early when the invoices run out. The blank lines before LI come
+                            // first.
+                            for (; linhaAtual < linhas - 1; linhaAtual++)
+                                retorno += "\n";
                             while (contadorLinhas <= pos.LF - pos.LI && !faturaNE.IsAfterLast)
                             {
+                                // Each line but the last is written here; the last is left in
+                                // linha for the loop below, as line linhas.
+                                if (contadorLinhas > 0)
+                                {
+                                    retorno += linha.ToString() + "\n";
+                                    linha = new StringBuilder(200);
+                                    linha.Append(' ', 200);
+                                    linhaAtual = linhas;
+                                    linhas++;
+                                }
                                 index1 = 0;
                                 texto += faturaNE.CurrentObject.NotaFiscal.Numero.ToString();
 
@@ -228,7 +241,9 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                                 if (index1 < campos.Count)
                                 {
                                     PosicaoCampoFatura posVNF1 = (PosicaoCampoFatura)campos[index1];
-                                    for (int n = texto.Length; n < posVNF1.CI; n++)
+                                    // texto is placed from this field's CI, so column c is
+                                    // c - CI characters into it.
+                                    for (int n = texto.Length; n < posVNF1.CI - pos.CI; n++)
                                         texto += " ";
 
                                 }
@@ -238,21 +253,29 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                                 {
                                     index1 = 0;
                                     while (index1 < campos.Count && !((PosicaoCampoFatura)campos[index1]).CampoDaFatura.Equals("NUMNF21")) index1++;
-                                    // Pads by CI - 1 spaces after the "\n"-less text so the second
-                                    // number lines up with this field's column; the index found
-                                    // for NUMNF21 is not used.
-                                    for (int n = 1; n < pos.CI; n++)//alinha o segundo numero da n.f. na coluna do campo
-                                        texto += " ";
+                                    // The second number goes at NUMNF21's column, or CI - 1 spaces
+                                    // after the first value when the model has no NUMNF21.
+                                    if (index1 < campos.Count)
+                                    {
+                                        PosicaoCampoFatura posNF2 = (PosicaoCampoFatura)campos[index1];
+                                        for (int n = texto.Length; n < posNF2.CI - pos.CI; n++)
+                                            texto += " ";
+                                    }
+                                    else
+                                    {
+                                        for (int n = 1; n < pos.CI; n++)//alinha o segundo numero da n.f. na coluna do campo
+                                            texto += " ";
+                                    }
                                     texto += faturaNE.CurrentObject.NotaFiscal.Numero.ToString();
                                     index1 = 0;
                                     while (index1 < campos.Count && !((PosicaoCampoFatura)campos[index1]).CampoDaFatura.Equals("VNF21")) index1++;
                                     if (index1 < campos.Count)
                                     {
                                         PosicaoCampoFatura posVNF2 = (PosicaoCampoFatura)campos[index1];
-                                        for (int k = texto.Length; k < posVNF2.CI; k++)
+                                        for (int k = texto.Length; k < posVNF2.CI - pos.CI; k++)
                                             texto += " ";
                                     }
-                                    texto += Decimal.Round(faturaNE.CurrentObject.NotaFiscal.ValorTotalNota, 2).ToString() + "\n";
+                                    texto += Decimal.Round(faturaNE.CurrentObject.NotaFiscal.ValorTotalNota, 2).ToString();
                                     faturaNE.MoveNext();
                                 }
                                 if (texto != "")
@@ -275,12 +298,6 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                                     }
 
                                 }
-                                // This case appends its lines straight to the result, so these
-                                // lines come before the blank-line padding and the closing line of
-                                // the outer loop.
-                                retorno += linha.ToString() + "\n";
-                                linha = new StringBuilder(200);
-                                linha.Append(' ', 200);
                                 texto = "";
 								temcampo = true;
                                 contadorLinhas++;

@@ -196,13 +196,12 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
             get
             {
                 // Ranges are loaded only for the material of the first product line and only while
-                // the cache is empty; if that line has no material the query reruns on each read.
+                // the cache is empty; if that line has no material the check reruns on each read.
                 if (_faixasProduto == null && Produtos != null && Produtos.HasObjects)
                 {
-                    // Repositions the shared product cursor on the first item, which changes where
-                    // the product listing stands if called mid-listing.
-                    Produtos.MoveFirst();
-                    if (Produtos.CurrentObject.MaterialItem != null)
+                    // The first item is read by index, so the shared product cursor stays where
+                    // the product listing stands.
+                    if (Produtos[0].MaterialItem != null)
                     {
                         ElementosQuimicos elementosQuimicos = new ElementosQuimicos(telosPb);
                         elementosQuimicos.SelectCodigo();
@@ -212,7 +211,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                         faixasMaterial.SelectElementoFaixaLote();
                         faixasMaterial.SelectMinimo();
                         faixasMaterial.SelectMaximo();
-                        faixasMaterial.FilterByMaterialFaixaLote(Produtos.CurrentObject.MaterialItem);
+                        faixasMaterial.FilterByMaterialFaixaLote(Produtos[0].MaterialItem);
                         // Restricts the ranges to elements appearing in the code-sorted chemical
                         // element set built above.
                         faixasMaterial.FilterByElementoFaixaLote(elementosQuimicos);

@@ -3045,8 +3045,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
         private string ObterValorCreditoDebitoComplementar()
         {
             // Defaults to "0,00" rather than an empty string, so the field always shows a value.
-            // The query filters only by the complementary code, not by this invoice, and the first
-            // matching row is printed.
+            // The first row of this invoice with the complementary code is printed.
             string valor = "0,00";
             if (this.codigo != string.Empty && this.codigo != null)
             {
@@ -3054,6 +3053,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                 cdc.FilterByCodigo(this.codigo);
                 CreditosDebitosComplementaresNFS cdcn = new CreditosDebitosComplementaresNFS(this.telosPb);
                 cdcn.FilterByCreditoDebitoComplementar(cdc);
+                cdcn.FilterByNotaFiscalSaida(this.NotaFiscal);
                 cdcn.LoadSet();
                 if (cdcn.HasObjects)
                 {

@@ -194,7 +194,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv {
 
 		/// <summary>
 		/// The ICMS group is chosen by SituacaoTributariaB; 40, 41 and 50 share one group, and any
-		/// other code aborts the invoice with an exception.
+		/// code without a group aborts the invoice with an exception.
 		/// </summary>
 		private XmlElement ICMS() {
 			XmlElement icms = this.xmlNFe.CreateElement("ICMS");
@@ -219,6 +219,9 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv {
                     break;
                 case "51":
                     icms.AppendChild(this.ICMS51());
+                    break;
+                case "60":
+                    icms.AppendChild(this.ICMS60());
                     break;
                 case "70":
                     icms.AppendChild(this.ICMS70());
@@ -308,6 +311,16 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv {
 			icms51.AppendChild(this.pICMS());
             icms51.AppendChild(this.vICMS());
 			return icms51;
+		}
+
+		private XmlElement ICMS60() {
+			// ICMS cobrado anteriormente por substituição tributária.
+			XmlElement icms60 = this.xmlNFe.CreateElement("ICMS60");
+			icms60.AppendChild(this.orig());
+			icms60.AppendChild(this.CST());
+			icms60.AppendChild(this.vBCST());
+			icms60.AppendChild(this.vICMSST());
+			return icms60;
 		}
 
 		private XmlElement ICMS70() {

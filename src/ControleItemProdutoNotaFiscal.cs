@@ -51,9 +51,13 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 
 		public DataSet ObterDataSetItemNFE(int idItemNFEProduto)
 		{
-			// An unknown id yields null from ObterItemNFE, and the overload then fails on the null
-			// item.
-			return ObterDataSetItemNFE(ObterItemNFE(idItemNFEProduto));
+			// An unknown id yields null from ObterItemNFE, and then no DataSet.
+			ItemNFEProduto item = ObterItemNFE(idItemNFEProduto);
+			if (item == null)
+			{
+				return null;
+			}
+			return ObterDataSetItemNFE(item);
 		}
 
 		#endregion

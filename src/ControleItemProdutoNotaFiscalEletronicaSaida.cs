@@ -244,7 +244,8 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 		{
 			get
 			{
-				if (_imprimirInformacoesAdicionais)
+				// The invoice's child-notes observation goes once, with the first item.
+				if (_imprimirInformacoesAdicionais && NumeroItem == 1)
 				{
 					// Line breaks are turned into spaces so the note stays on a single line.
 					return ItemAtual.NFSItem.ObservacaoNotasFilhas.Replace(

@@ -222,6 +222,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
         /// </summary>
         public string DesprocessarNotaFiscalEntrada(int idNotaFiscalEntrada, bool usarTransacao, bool cancelamento)	
 		{
+			bool transacaoIniciada = false;
 			try
 			{
 				NotaFiscalEntrada notaFiscalEntrada = ObterNFE(idNotaFiscalEntrada);
@@ -254,6 +255,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				// PreDeletarNotaFiscalEntrada.
 				if (usarTransacao)
 					base.telosPb.BeginTransaction();
+				transacaoIniciada = usarTransacao;
 
 				try
 				{
@@ -346,7 +348,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			{
 				// The rollback happens only for a transaction opened here. The message is wrapped
 				// and rethrown with code 5.
-				if (usarTransacao)
+				if (transacaoIniciada)
 					base.telosPb.Transaction.RollBack();
 				this.Thread.Exception.Raise( PACOTE_MENSAGENS_ERRO, 5, e.Message );
 				throw new Exception(this.Thread.Exception.FullDescription);

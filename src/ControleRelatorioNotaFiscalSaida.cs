@@ -167,6 +167,10 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			// tables cover the same invoices as Result.
 			if (sqlFieldsClear)
 			{
+				estado.TelosSqlFields.Clear();
+				estadoFornecedor.TelosSqlFields.Clear();
+				estadoFornecedorNFE.TelosSqlFields.Clear();
+				estadoEmpresaDestino.TelosSqlFields.Clear();
 				pessoa.TelosSqlFields.Clear();
 				pessoaFornecedor.TelosSqlFields.Clear();
 				pessoaFornecedorNFE.TelosSqlFields.Clear();

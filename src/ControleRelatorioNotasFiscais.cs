@@ -205,17 +205,19 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			{												
 				PelsaZa.SGE.Suprimentos.ControleMateriais.ControleSv.ControleGrupoMaterial controleGrupo = new PelsaZa.SGE.Suprimentos.ControleMateriais.ControleSv.ControleGrupoMaterial(telosPb);
 				GruposMateriais grupos = controleGrupo.ObterGrupoComDescendentes(new int[] { idGrupoMaterial });
-				grupos.FilterByAutoId(idGrupoMaterial);
 				materiais.FilterByGrupo(grupos);
 				ItensNFS.FilterByMaterialItem(materiais);
-				totalNotas.TelosFilterBy(0, "", 0, NotaFiscalSaida.AutoId_Name, "=", TELOS_JOIN_TYPE.INNER_JOIN, ItensNFS, ItemNFSProduto.NFSItem_Name, 0);
+				// The notes that have a matching item, each once however many items match.
+				ItensNFS.SelectNFSItem();
+				totalNotas.FilterByAutoId(true, ItensNFS);
 			}
 			
 			if(idMaterial > 0 && tipoRelatorio == "A")
 			{
 				materiais.FilterByAutoId(idMaterial);
 				ItensNFS.FilterByMaterialItem(materiais);
-				totalNotas.TelosFilterBy(0, "", 0, NotaFiscalSaida.AutoId_Name, "=", TELOS_JOIN_TYPE.INNER_JOIN, ItensNFS, ItemNFSProduto.NFSItem_Name, 0);
+				ItensNFS.SelectNFSItem();
+				totalNotas.FilterByAutoId(true, ItensNFS);
 			}
 			
 			// Verifica as datas!
@@ -262,6 +264,17 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 
 				case "DE":
 					totalNotas.SortByDataEmissao();
+					break;
+
+				case "UF":
+					// The grouping below needs the notes of one state together.
+					OfficeManager.Entidade.Enderecos enderecosUF = new OfficeManager.Entidade.Enderecos(telosPb);
+					enderecosUF.SortByEstadoEndereco();
+					OfficeManager.Entidade.Pessoas pessoasUF = new OfficeManager.Entidade.Pessoas(telosPb);
+					pessoasUF.FilterByEnderecoPessoa(TELOS_JOIN_TYPE.LEFT_JOIN, enderecosUF);
+					Clientes clientesUF = new Clientes(telosPb);
+					clientesUF.FilterByPessoaCliente(TELOS_JOIN_TYPE.LEFT_JOIN, pessoasUF);
+					totalNotas.FilterByClienteNota(TELOS_JOIN_TYPE.LEFT_JOIN, clientesUF);
 					break;
 			}
 
@@ -488,14 +501,14 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			ItensNFSProduto itensNFS = new ItensNFSProduto(telosPb);
 			ItensNFSServico itensServicosNFS = new ItensNFSServico(telosPb);
 
-			// The notes are already loaded when this join is added, so it has no effect on the
-			// notes iterated below. It only narrows itens.
+			// The notes are already loaded when this filter is added, so it has no effect on the
+			// notes iterated below, only on the item queries filtered by them.
 			if(identMat > 0)
 			{
 				PelsaZa.SGE.Suprimentos.ControleMateriais.ControleSv.ControleMaterial controleMaterial = new PelsaZa.SGE.Suprimentos.ControleMateriais.ControleSv.ControleMaterial(telosPb);
 				Material material = controleMaterial.ObterMaterial(identMat);
 				itens.FilterByMaterialItem(material);
-				notas.TelosFilterBy(0, "", 1, NotaFiscalSaida.AutoId_Name, "=", TELOS_JOIN_TYPE.INNER_JOIN, itens, ItemNFSProduto.NFSItem_Name, 1);
+				notas.FilterByAutoId(true, itens);
 			}
 
 			for(int i = 0  ; i < NUMNOTAS ; i++)
@@ -582,7 +595,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			
 				if(identGrupo > 0)
 				{		
-					gruposMateriais.FilterByAutoId(identGrupo);
+					gruposMateriais = new PelsaZa.SGE.Suprimentos.ControleMateriais.ControleSv.ControleGrupoMaterial(telosPb).ObterGrupoComDescendentes(new int[] { identGrupo });
 					materiais.FilterByGrupo(gruposMateriais);
 					itensNFS.FilterByMaterialItem(materiais);
 				}		
@@ -603,9 +616,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 					row.BeginEdit();
 						row["Codigo"] = item.NFSItem.AutoId;
 						row["Produto"] = item.DescricaoMaterial;
-						// Quantity is truncated to an integer when copied, even though the column
-						// is decimal.
-						row["Quantidade"] = Convert.ToInt32(item.Quantidade);
+						row["Quantidade"] = item.Quantidade;
 						row["ValorUnitario"] = item.ValorUnitario;
 						row["ValorTotal"] = item.ValorTotal;	
 						row["ValorIPI"] = item.ValorIPI;
@@ -622,7 +633,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 					row.BeginEdit();
 					row["Codigo"] = item.NFSItem.AutoId;
 					row["Produto"] = item.ServicoItem.Descricao;
-					row["Quantidade"] = Convert.ToInt32(item.Quantidade);
+					row["Quantidade"] = item.Quantidade;
 					row["ValorUnitario"] = item.ValorUnitario;
 					row["ValorTotal"] = item.ValorTotal;
 					row["ValorIPI"] = 0;

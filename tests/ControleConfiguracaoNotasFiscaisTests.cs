@@ -26,8 +26,9 @@ namespace NotasFiscais.Testes
 			using (Ambiente ambiente = new Ambiente(Dados("S")))
 			{
 				ControleConfiguracaoNotasFiscais controle = new ControleConfiguracaoNotasFiscais(ambiente.Tpb);
-				// An incoming invoice of any type but "F" takes the "E" series when NumeradorNFE is "S".
-				Assert.Equal(500, controle.ObterProximoNumeroNFE("1", "S"));
+				// Only an entry note takes the "E" series when NumeradorNFE is "S"; an output note reads
+				// the "S" series that its update increments.
+				Assert.Equal(100, controle.ObterProximoNumeroNFE("1", "S"));
 				Assert.Equal(500, controle.ObterProximoNumeroNFE("1", "E"));
 				Assert.Equal(900, controle.ObterProximoNumeroNFE("1", "F"));
 
@@ -36,7 +37,7 @@ namespace NotasFiscais.Testes
 				controle.AtualizarProximoNumeroNotaFiscal("1", "S");
 				Assert.Equal(501, controle.ObterProximoNumeroNFE("1", "E"));
 				Assert.Equal(901, controle.ObterProximoNumeroNFE("1", "F"));
-				Assert.Equal(101L, ambiente.Valor("SELECT ProximoNumero FROM SerieNotaFiscal WHERE AutoId = 1"));
+				Assert.Equal(101, controle.ObterProximoNumeroNFE("1", "S"));
 				Assert.Equal(7L, ambiente.Valor("SELECT ProximoNumero FROM SerieNotaFiscal WHERE ConfiguracaoNotaFiscal = 2"));
 
 				SeriesNotasFiscais entrada = controle.ObterSeriesNotaFiscalEmpresaCorrente("E");

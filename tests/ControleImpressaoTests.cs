@@ -37,6 +37,8 @@ namespace NotasFiscais.Testes
 				VALUES (1, '77/1', '2026-04-01', 1234.56, 1234.56), (2, '1501/1', '2026-04-11', 600, 600), (3, '1501/2', '2026-05-11', 400.5, 400.5);
 			INSERT INTO DocumentoReceberNFS (DocReceber, NFSOrigem) VALUES (2, 1), (3, 1);
 			INSERT INTO ImpostoNFS (NFSOrigem, ImpostoNota, Percentual, Valor) VALUES (1, 1, 0.015, 4.5);
+			INSERT INTO CreditoDebitoComplementar (AutoId, Codigo) VALUES (1, 'FRETE');
+			INSERT INTO CreditoDebitoComplementarNFS (NotaFiscalSaida, CreditoDebitoComplementar, Valor) VALUES (2, 1, 99), (1, 1, 50);
 			INSERT INTO Fatura (AutoId, Numero, DataEmissao, ClienteFatura, CondicaoPagamentoFatura) VALUES (1, 77, '2026-03-02', 1, 1);
 			INSERT INTO FaturaNotaFiscal (FaturaNota, NotaFiscal) VALUES (1, 1), (1, 2);
 			INSERT INTO NotaFiscalEntrada (AutoId, Fornecedor, CFOPNota, Numero, DataEmissao, Observacao, ValorProdutos, ValorTotal)
@@ -130,6 +132,8 @@ namespace NotasFiscais.Testes
 				Assert.StartsWith("MO01   Montagem", Linha(impressao, 22));
 				Assert.Equal(Valor(15m), Linha(impressao, 25).Substring(61, 12).Trim());
 				Assert.Equal("1,50%", Linha(impressao, 29).Substring(0, 10).Trim());
+				// The FRETE credit of this invoice, not the first one of any invoice.
+				Assert.Equal(Valor(50m), Linha(impressao, 29).Substring(87, 13).Trim());
 				Assert.EndsWith("Entregar na portaria 2", Linha(impressao, 47));
 
 				// A receivable given to the constructor replaces the invoice's instalments.

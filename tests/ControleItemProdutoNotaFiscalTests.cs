@@ -19,6 +19,7 @@ namespace NotasFiscais.Testes
 				Assert.Equal(10, item.Tables["NotaFiscalEntrada"].Rows[0]["AutoId"]);
 				Assert.Equal(6, item.Tables["Credor"].Rows[0]["AutoId"]);
 				Assert.Equal(3, item.Tables.Count);
+				Assert.Null(new ControleItemProdutoNotaFiscal(ambiente.Tpb).ObterDataSetItemNFE(99));
 			}
 		}
 	}

@@ -108,6 +108,9 @@ namespace NotasFiscais.Testes
 		{
 			using (Ambiente ambiente = new Ambiente(Dados))
 			{
+				// The second item's ICMS was collected earlier by substitution (CST 60).
+				ambiente.Executar(@"UPDATE ItemNFSProduto SET SituacaoTributariaItemB = 5, BaseCalculoSubstituicao = 700, ValorSubstituicaoTributaria = 126 WHERE DescricaoMaterial = 'Arame';
+					UPDATE NotaFiscalSaida SET ObservacaoNotasFilhas = 'Remessas 900 e 1100' WHERE AutoId = 10");
 				File.Delete(Path.Combine(Pasta, "01-1234-1.xml"));
 				Hashtable resultado = new ControleNotaFiscalEletronicaSaida(ambiente.Tpb, 10, 1).Gerar();
 				Assert.Equal("01-1234-1.xml", resultado["NomeArquivo"]);
@@ -122,7 +125,9 @@ namespace NotasFiscais.Testes
 					Texto(nfe, "//natOp") + "|" + Texto(nfe, "//emit/xNome") + "|" + Texto(nfe, "//dest/xNome") + "|" + Texto(nfe, "//enderDest/xLgr") + "|" + Texto(nfe, "//enderDest/xBairro"));
 				Assert.Equal("0902|900|31090312345678000195550010000011000000011001", Texto(nfe, "//refNF/AAMM") + "|" + Texto(nfe, "//refNF/nNF") + "|" + Texto(nfe, "//refNFe"));
 				Assert.Equal("BR-10|CFOP6101", Texto(nfe, "//det/prod/cProd"));
-				Assert.Equal("00|40", Texto(nfe, "//ICMS/*/CST"));
+				Assert.Equal("00|60", Texto(nfe, "//ICMS/*/CST"));
+				Assert.Equal("700.00|126.00", Texto(nfe, "//ICMS60/vBCST") + "|" + Texto(nfe, "//ICMS60/vICMSST"));
+				Assert.Equal("Remessas 900 e 1100", Texto(nfe, "//det/infAdProd"));
 				Assert.Equal("30.00", Texto(nfe, "//det/imposto/IPI/IPITrib/vIPI"));
 				Assert.Equal("233.3333|3.00|7.00", Texto(nfe, "//det[@nItem='2']/prod/vUnCom") + "|" + Texto(nfe, "//det/prod/vSeg"));
 				Assert.Equal("1040.00|1234.500", Texto(nfe, "//ICMSTot/vNF") + "|" + Texto(nfe, "//vol/pesoB"));
@@ -177,9 +182,9 @@ namespace NotasFiscais.Testes
 		{
 			using (Ambiente ambiente = new Ambiente(Dados))
 			{
-				ambiente.Executar("UPDATE ItemNFSProduto SET SituacaoTributariaItemB = 5 WHERE DescricaoMaterial = 'Arame'; UPDATE NotaFiscalSaida SET Numero = 77 WHERE AutoId = 10");
+				ambiente.Executar("UPDATE ItemNFSProduto SET SituacaoTributariaItemB = 1 WHERE DescricaoMaterial = 'Arame'; UPDATE NotaFiscalSaida SET Numero = 77 WHERE AutoId = 10");
 				Exception erro = Assert.Throws<Exception>(delegate { new ControleNotaFiscalEletronicaSaida(ambiente.Tpb, 10, 1).Gerar(); });
-				Assert.Equal("Código de substituição tributária não reconhecido: 60", erro.Message);
+				Assert.Equal("Código de substituição tributária não reconhecido: 0", erro.Message);
 				Assert.False(File.Exists(Path.Combine(Pasta, "01-77-1.xml")));
 			}
 		}

@@ -136,6 +136,26 @@ namespace NotasFiscais.Testes
 		}
 
 		[Fact]
+		public void FaturamentoJuntaCadaEstadoEListaCadaNotaUmaVez()
+		{
+			// Gama moves to MG, after Beta (SP); note 100 gets a second item of Barra fina (group
+			// 01.01, a subgroup of 01) with a fractional quantity.
+			using (Ambiente ambiente = new Ambiente(Dados + @"
+				UPDATE Endereco SET EstadoEndereco = 1 WHERE AutoId = 3;
+				INSERT INTO ItemNFSProduto (NFSItem, MaterialItem, UnidadeItem, DescricaoMaterial, Quantidade, ValorTotal) VALUES (1, 1, 1, 'Barra fina', 2.5, 100);"))
+			{
+				ControleRelatorioNotasFiscais controle = new ControleRelatorioNotasFiscais(ambiente.Tpb);
+				DataTable porUF = controle.MontarRelatorioGeralFaturamento(1, 0, 0, 0, 0, 0, Nenhuma, Nenhuma, "S", false, "", "", "UF").Tables["Result"];
+				Assert.Equal("Minas Gerais|São Paulo", Coluna(porUF, "Descricao"));
+				Assert.Equal("1300,00|300,00", Coluna(porUF, "ValorNota"));
+
+				DataSet analitico = controle.MontarRelatorioGeralFaturamento(1, 0, 0, 1, 0, 0, Nenhuma, Nenhuma, "A", false, "S", "CI", "");
+				Assert.Equal("100|102", Coluna(analitico.Tables["Result"], "NumNFS"));
+				Assert.Equal("10,00|3,00|2,50|1,00", Coluna(analitico.Tables["Itens"], "Quantidade"));
+			}
+		}
+
+		[Fact]
 		public void VisualizacaoDaNotaDeSaida()
 		{
 			using (Ambiente ambiente = new Ambiente(Dados))

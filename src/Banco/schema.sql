@@ -236,6 +236,7 @@ CREATE TABLE CreditoDebitoComplementarNFS (
 	AutoId INTEGER PRIMARY KEY,
 	TelosRgDt TEXT,
 	TelosRgUs TEXT,
+	NotaFiscalSaida INTEGER,
 	Valor NUMERIC,
 	CreditoDebitoComplementar INTEGER
 );

@@ -9,6 +9,7 @@ namespace PelsaZa.SGE.Entidade
 	{
 		public CreditoDebitoComplementarNFS(TelosPersistenceBroker tpb) : base(tpb) { }
 
+		public NotaFiscalSaida NotaFiscalSaida { get { return Referencia<NotaFiscalSaida>(); } set { Atribuir(value); } }
 		public decimal Valor { get { return Obter<decimal>(); } set { Atribuir(value); } }
 		public CreditoDebitoComplementar CreditoDebitoComplementar { get { return Referencia<CreditoDebitoComplementar>(); } set { Atribuir(value); } }
 	}
@@ -18,5 +19,6 @@ namespace PelsaZa.SGE.Entidade
 		public CreditosDebitosComplementaresNFS(TelosPersistenceBroker tpb) : base(tpb) { }
 
 		public void FilterByCreditoDebitoComplementar(params object[] argumentos) { Filtrar(argumentos); }
+		public void FilterByNotaFiscalSaida(params object[] argumentos) { Filtrar(argumentos); }
 	}
 }
