@@ -2993,7 +2993,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
             // enumerates. Hashtable enumeration order is not insertion order, so A, B and C are
             // not guaranteed to follow the order of the items.
             int i = 1;
-            string cloa=string.Empty;
+            string classificacaoFiscal=string.Empty;
             // The count check makes sure the loop reaches position "sequencial" before it ends.
             // When there are fewer codes than the requested position, the result is empty instead
             // of repeating the last code.
@@ -3001,7 +3001,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
             {
                 foreach (string chave in this.hashClassificacaoFiscal.Keys)
                 {
-                    cloa=string.Format("({0}) {1}",chave, this.hashClassificacaoFiscal[chave]);
+                    classificacaoFiscal=string.Format("({0}) {1}",chave, this.hashClassificacaoFiscal[chave]);
                     if (i == sequencial)
                     {
                         break;
@@ -3009,7 +3009,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                     i++;
                 }
             }
-            return cloa;
+            return classificacaoFiscal;
         }
 
         /// <summary>

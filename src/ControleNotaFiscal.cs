@@ -2019,11 +2019,11 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				new SeriesNotasFiscais ( base.telosPb );
 			seriesNotasFiscais.LoadSet();
 			SerieNotaFiscal serieNotaFiscal = new SerieNotaFiscal ( base.telosPb );
-			string teste = "Type_" + ((TelosPersistent)serieNotaFiscal).TypeDef.Namespace
+			string nomeTabela = "Type_" + ((TelosPersistent)serieNotaFiscal).TypeDef.Namespace
 				+ "." + ((TelosPersistent)serieNotaFiscal).TypeDef.Name;
-			if (objSet.Tables.Contains(teste))
+			if (objSet.Tables.Contains(nomeTabela))
 			{
-				DataTable seriesTabela = (DataTable)objSet.Tables[teste];
+				DataTable seriesTabela = (DataTable)objSet.Tables[nomeTabela];
 				foreach(SerieNotaFiscal serieCarregada in seriesNotasFiscais)
 				{
 					// Removes from the combo table the series for entrada ("E") and "F", and the
@@ -2052,11 +2052,11 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			if (!cConfNotas.SerieProdutoFlorestalCadastrado() && !NotasFiscaisProdutoFlorestal())
 			{
 				TipoNotaFiscal tnfs = new TipoNotaFiscal ( base.telosPb );
-				string teste = "Type_" + ((TelosPersistent)tnfs).TypeDef.Namespace
+				string nomeTabela = "Type_" + ((TelosPersistent)tnfs).TypeDef.Namespace
 					+ "." + ((TelosPersistent)tnfs).TypeDef.Name;
-				if (objSet.Tables.Contains(teste))
+				if (objSet.Tables.Contains(nomeTabela))
 				{
-					DataTable tipoNotaFiscalTabela = (DataTable)objSet.Tables[teste];
+					DataTable tipoNotaFiscalTabela = (DataTable)objSet.Tables[nomeTabela];
 					if (tipoNotaFiscalTabela.Rows.Contains("F"))
 					{
 						tipoNotaFiscalTabela.Rows.Remove(
@@ -2255,7 +2255,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				throw new ArgumentNullException( "Não é possível calcular valor contábil de uma nota nula." );
 
 			// Calcular o valor dos produtos
-			decimal valorTotalServicos = 0;
+			decimal valorTotalItens = 0;
 			{
 				ItensNFEProduto itensProd;
 				itensProd = new ItensNFEProduto(this.telosPb);
@@ -2269,8 +2269,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 					object objVal = itensProd.CurrentObject.GetSProperty(ItemNFEProduto.ValorTotal_Name);
 					if (objVal != null && objVal != DBNull.Value)
 					{
-						// valorTotalServicos accumulates both product and service items.
-						valorTotalServicos += Convert.ToDecimal(objVal);
+						valorTotalItens += Convert.ToDecimal(objVal);
 					}
 				}
 			}
@@ -2287,7 +2286,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 					object objVal = itensServ.CurrentObject.GetSProperty(ItemNFEServico.ValorTotal_Name);
 					if (objVal != null && objVal != DBNull.Value)
 					{
-						valorTotalServicos += Convert.ToDecimal(objVal);
+						valorTotalItens += Convert.ToDecimal(objVal);
 					}
 				}
 			}
@@ -2342,10 +2341,10 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			decimal totalDescontosDebitos = nfe.Desconto + debitosNFE;
 
 			decimal retorno =
-				valorTotalServicos + totalDespesasCreditos - totalDescontosDebitos;
+				valorTotalItens + totalDespesasCreditos - totalDescontosDebitos;
 			// Retificando o cálculo pois quando ele não faz nenhuma operação apenas retorna o conteúdo de nfe.ValorTotal
 			// em alguns casos esse cálculo dá arredondamento a mais, no ultimo casa decimal.
-			if (valorTotalServicos == 0)
+			if (valorTotalItens == 0)
 				retorno = nfe.ValorTotal;
 
 			return retorno;

@@ -1275,11 +1275,11 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			// The declaration is written as version 1.0, UTF-8.
 			xmlNFe.AppendChild(xmlNFe.CreateXmlDeclaration(VERSAO_XML, "utf-8", null));
 			XmlElement eleNFe = xmlNFe.CreateElement("NFe");
-			XmlAttribute nfeXMNLNS = xmlNFe.CreateAttribute("xmlns");
+			XmlAttribute nfeXmlns = xmlNFe.CreateAttribute("xmlns");
 			// The namespace is set as a plain xmlns attribute, while the elements are created
 			// without a namespace.
-			nfeXMNLNS.Value = "http://www.portalfiscal.inf.br/nfe";
-			eleNFe.Attributes.Append(nfeXMNLNS);
+			nfeXmlns.Value = "http://www.portalfiscal.inf.br/nfe";
+			eleNFe.Attributes.Append(nfeXmlns);
 			eleNFe.AppendChild(infNFE());
 			xmlNFe.AppendChild(eleNFe);
 			// The file name is the current company, then the number, then the series, so issuing

@@ -1015,10 +1015,10 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 
 										documentosBaixas.LoadSet();
 
-										DocumentosReceberNFS documentosReceberNFS_1 = new DocumentosReceberNFS(telosPb);
-										documentosReceberNFS_1.FilterByNFSOrigem(nota);
-										documentosReceberNFS_1.LoadSet();
-										foreach (DocumentoReceberNFS documentoReceberNFS in documentosReceberNFS_1)
+										DocumentosReceberNFS documentosReceberNFS = new DocumentosReceberNFS(telosPb);
+										documentosReceberNFS.FilterByNFSOrigem(nota);
+										documentosReceberNFS.LoadSet();
+										foreach (DocumentoReceberNFS documentoReceberNFS in documentosReceberNFS)
 										{
 											// Receivables are matched to the note by the
 											// customer's name, not by id. Documents with status
@@ -1105,9 +1105,9 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 									// Preenchimento de dados de NFs que possuem CRs (baixados) associados...
 									if (baseCalculo.Equals("B") && agente.ComissaoAgenteComercial.Equals("B"))
 									{
-										DocumentosReceberNFS documentosReceberNFS1 = new DocumentosReceberNFS(telosPb);
-										documentosReceberNFS1.FilterByNFSOrigem(nota);
-										documentosReceberNFS1.LoadSet();
+										DocumentosReceberNFS documentosReceberNFS = new DocumentosReceberNFS(telosPb);
+										documentosReceberNFS.FilterByNFSOrigem(nota);
+										documentosReceberNFS.LoadSet();
 
 										// This accumulates receipts across all receivable
 										// documents of the note. A row is emitted at the point
@@ -1116,7 +1116,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 										// receipt.
 										decimal valorRecebidoRecebimentoPorNFS = 0;
 
-										foreach (DocumentoReceberNFS documentoReceberNFS in documentosReceberNFS1)
+										foreach (DocumentoReceberNFS documentoReceberNFS in documentosReceberNFS)
 										{
 											if (documentoReceberNFS.DocReceber.ValorDocumentoReceber == documentoReceberNFS.DocReceber.TotalPrincipalRecebido && documentoReceberNFS.DocReceber.ClienteDocumento.PessoaCliente.Nome.Equals(nota.ClienteNota.PessoaCliente.Nome))
 											{
@@ -1373,17 +1373,17 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 
 
 			DataTable tableTemp;
-			int x = 0;
+			int idUnidadeReferencia = 0;
 			tableTemp = this.DefinirTabelaFaturamentoSaidaPorMercado();
 			foreach (ItemNFSProduto item in itens)
 			{
 				// The unit of the first item is the reference. Any later item with a different
 				// unit sets the warning; the rows are still returned.
-				if (x == 0)
+				if (idUnidadeReferencia == 0)
 				{
-					x = item.UnidadeItem.AutoID;
+					idUnidadeReferencia = item.UnidadeItem.AutoID;
 				}
-				if (item.UnidadeItem.AutoID != x)
+				if (item.UnidadeItem.AutoID != idUnidadeReferencia)
 				{
 					verificacaoUnidade = "Atenção! Há itens com unidades diferentes. Verifique seus filtros.";
 				}

@@ -188,21 +188,21 @@ namespace Telos.Server.Persistence
 			string coluna = apelido + "." + condicao.Campo;
 			if (condicao.EmLista)
 			{
-				string negacao = condicao.Negada ? " NOT IN (" : " IN (";
+				string operadorLista = condicao.Negada ? " NOT IN (" : " IN (";
 				TelosPersistentCollection subconsulta = condicao.Valor as TelosPersistentCollection;
 				if (subconsulta != null)
 				{
 					TelosConsulta interna = new TelosConsulta(this.parametros);
 					TelosCampoSelecionado selecionado = subconsulta.Selecionados.Count > 0 ? (TelosCampoSelecionado)subconsulta.Selecionados[0] : null;
 					string sql = interna.MontarSubconsulta(subconsulta, selecionado == null ? TelosMetaDef.Chave : selecionado.Campo);
-					return coluna + negacao + sql + ")";
+					return coluna + operadorLista + sql + ")";
 				}
 				List<string> itens = new List<string>();
 				foreach (object item in (IEnumerable)condicao.Valor)
 				{
 					itens.Add(this.Parametro(TelosPersistenceBroker.ValorParametro(item)));
 				}
-				return coluna + negacao + string.Join(", ", itens) + ")";
+				return coluna + operadorLista + string.Join(", ", itens) + ")";
 			}
 			string operador = condicao.Operador == "!=" ? "<>" : condicao.Operador.ToUpperInvariant();
 			object valor = condicao.Valor;
