@@ -313,8 +313,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                             decimal centavos = dcrTemp.ValorDocumentoReceber - inteiro;
                             if (centavos > 0)
                             {
-                                int aux = Convert.ToInt32(centavos * 100);
-                                texto += " e " + UtilidadesGn.NumeroPorExtenso(aux, true) + " centavos";
+                                texto += " e " + UtilidadesGn.NumeroPorExtenso(Convert.ToInt32(centavos * 100), true) + " centavos";
                             }
                             // The amount in words is split into one piece per template line; only
                             // the piece keyed by the current line is printed, so each copy of the

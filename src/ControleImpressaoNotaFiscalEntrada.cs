@@ -690,7 +690,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                 // forces rewrapping.
                 if (_observacao == null)
                     _observacao = this.ObterQuebraLinhaFormatado(NotaFiscal.Observacao, quantidadeColunas);				
-                return (string)_observacao;
+                return _observacao;
             }
             set
             {

@@ -1068,7 +1068,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                 {
                     this._observacao = this.ObterQuebraLinhaFormatado(NotaFiscal.Observacoes, this.quantidadeColunas);
                 }
-                return (string)this._observacao;
+                return this._observacao;
             }
 
             set
@@ -1089,7 +1089,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
                 {
                     this._observacaoNotasFilhas = this.ObterQuebraLinhaFormatado(NotaFiscal.ObservacaoNotasFilhas, this.quantidadeColunas);
                 }
-                return (string)this._observacaoNotasFilhas;
+                return this._observacaoNotasFilhas;
             }
 
             set

@@ -1070,8 +1070,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 								}
 								else
 								{
-									decimal valorAux = (decimal)preLancValoresApuracao[keyBusca];
-									valor = valorAux - (decimal)preLancValoresApuracaoAtualizados[keyBusca];
+									valor = (decimal)preLancValoresApuracao[keyBusca] - (decimal)preLancValoresApuracaoAtualizados[keyBusca];
 								}
 							}
 							else
@@ -1082,8 +1081,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 								valor = decimal.Round((documento.TotalaReceber * preLanc.Valor) / valorTotalDocumentos, 2);
 								if (preLancValoresApuracaoAtualizados.ContainsKey(keyBusca))
 								{
-									decimal valorAux = (decimal)preLancValoresApuracaoAtualizados[keyBusca];
-									preLancValoresApuracaoAtualizados[keyBusca] = valorAux + valor;
+									preLancValoresApuracaoAtualizados[keyBusca] = (decimal)preLancValoresApuracaoAtualizados[keyBusca] + valor;
 								}
 								else
 								{
@@ -1629,7 +1627,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			// rounded to 2 places. NumDocumento is the invoice EKey, so the reversal can find it.
 			if (nfs.AgenteComercialNota.ComissaoAgenteComercial == "V")
 			{
-				string numDocto = ((TelosPersistentObject)nfs).EKey;
+				string numDocto = nfs.EKey;
 				// Criando o movimento do pagamento do AC
 				MovimentoCCAgenteComercial movCCAgenteComercial =
 					new MovimentoCCAgenteComercial(base.telosPb);
@@ -1648,7 +1646,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			}
 			if (nfs.AgenteComercialNota.Coordenador != null && nfs.AgenteComercialNota.Coordenador.ComissaoAgenteComercial == "V")
 			{
-				string numDocto = ((TelosPersistentObject)nfs).EKey;
+				string numDocto = nfs.EKey;
 				// Criando o movimento do pagamento do AC
 				MovimentoCCAgenteComercial movCCAgenteComercialCoord =
 					new MovimentoCCAgenteComercial(base.telosPb);
@@ -1876,7 +1874,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				nfsDr["Número"] =nfe.Numero;
 				nfsDr["Série"] = nfe.Serie;
 				nfsDr["Data Emissão"] = nfe.DataEmissao.ToShortDateString();
-				nfsDr["Fornecedor"] = ((TelosPersistentObject)nfe.Fornecedor).PsFormat();
+				nfsDr["Fornecedor"] = nfe.Fornecedor.PsFormat();
 				nfsDr["Valor Total"] = Decimal.Round(nfe.ValorTotal ,2);
 				nfsDr["AutoId"] = nfe.AutoID;
 				nfsDt.Rows.Add(nfsDr);
@@ -2003,7 +2001,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				credDr["Código"] =c.Codigo;
 				credDr["Nome"] = c.PessoaCredor.Nome;
 				credDr["Categoria"] =c.CategoriaCredor.Descricao;
-				credDr["Data Cadastro"] = ((TelosPersistentObject)c).TelosRgDt.ToShortDateString();
+				credDr["Data Cadastro"] = c.TelosRgDt.ToShortDateString();
 				credDr["AutoId"] = c.AutoId;
 				credDt.Rows.Add(credDr);
 			}
@@ -2019,11 +2017,11 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 				new SeriesNotasFiscais ( base.telosPb );
 			seriesNotasFiscais.LoadSet();
 			SerieNotaFiscal serieNotaFiscal = new SerieNotaFiscal ( base.telosPb );
-			string nomeTabela = "Type_" + ((TelosPersistent)serieNotaFiscal).TypeDef.Namespace
-				+ "." + ((TelosPersistent)serieNotaFiscal).TypeDef.Name;
+			string nomeTabela = "Type_" + serieNotaFiscal.TypeDef.Namespace
+				+ "." + serieNotaFiscal.TypeDef.Name;
 			if (objSet.Tables.Contains(nomeTabela))
 			{
-				DataTable seriesTabela = (DataTable)objSet.Tables[nomeTabela];
+				DataTable seriesTabela = objSet.Tables[nomeTabela];
 				foreach(SerieNotaFiscal serieCarregada in seriesNotasFiscais)
 				{
 					// Removes from the combo table the series for entrada ("E") and "F", and the
@@ -2052,11 +2050,11 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			if (!cConfNotas.SerieProdutoFlorestalCadastrado() && !NotasFiscaisProdutoFlorestal())
 			{
 				TipoNotaFiscal tnfs = new TipoNotaFiscal ( base.telosPb );
-				string nomeTabela = "Type_" + ((TelosPersistent)tnfs).TypeDef.Namespace
-					+ "." + ((TelosPersistent)tnfs).TypeDef.Name;
+				string nomeTabela = "Type_" + tnfs.TypeDef.Namespace
+					+ "." + tnfs.TypeDef.Name;
 				if (objSet.Tables.Contains(nomeTabela))
 				{
-					DataTable tipoNotaFiscalTabela = (DataTable)objSet.Tables[nomeTabela];
+					DataTable tipoNotaFiscalTabela = objSet.Tables[nomeTabela];
 					if (tipoNotaFiscalTabela.Rows.Contains("F"))
 					{
 						tipoNotaFiscalTabela.Rows.Remove(

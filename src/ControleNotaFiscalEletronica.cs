@@ -433,7 +433,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 		{
 			// Files are written under the application's Bin\ArquivoEletronico folder, which must
 			// already exist, since Gerar does not create it.
-			ARQUIVO_ELETRONICO = string.Format("{0}Bin/ArquivoEletronico/", ((TelosApplicationContext)base.Thread.Session.Application).FullAppPath);
+			ARQUIVO_ELETRONICO = string.Format("{0}Bin/ArquivoEletronico/", base.Thread.Session.Application.FullAppPath);
 		}
 		#region Implementação das Regras de Negócio para a Construção da Nota Fiscal
 		#region Campos Auxiliares
@@ -1162,9 +1162,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 		}
 		private XmlElement Signature()
 		{
-			XmlElement eleSignature;
-			eleSignature = xmlNFe.CreateElement("Signature");
-			return eleSignature;
+			return xmlNFe.CreateElement("Signature");
 		}
 		#endregion
 		#region Métodos Auxiliares Conforme Layout
@@ -1284,7 +1282,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			xmlNFe.AppendChild(eleNFe);
 			// The file name is the current company, then the number, then the series, so issuing
 			// the same number and series again for that company reuses the same file.
-			string nomeArquivo = string.Format("{0}{1}-{2}-{3}.xml",ARQUIVO_ELETRONICO,((Hashtable)((Telos.Context.TelosSessionContext)Thread.Session).CustomValue)["EmpresaCorrente"],Numero,Serie);
+			string nomeArquivo = string.Format("{0}{1}-{2}-{3}.xml",ARQUIVO_ELETRONICO,Thread.Session.CustomValue["EmpresaCorrente"],Numero,Serie);
 			// A file that already exists is deleted before it is written again.
 			if(File.Exists(nomeArquivo))
 				File.Delete(nomeArquivo);
@@ -1295,7 +1293,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			escrever.Formatting= Formatting.None;
 			escrever.Close();
 			Hashtable retorno = new Hashtable(2);
-			retorno.Add("NomeArquivo",string.Format("{0}-{1}-{2}.xml",((Hashtable)((Telos.Context.TelosSessionContext)Thread.Session).CustomValue)["EmpresaCorrente"],Numero,Serie));
+			retorno.Add("NomeArquivo",string.Format("{0}-{1}-{2}.xml",Thread.Session.CustomValue["EmpresaCorrente"],Numero,Serie));
 			// The returned text is the document's InnerXml, taken from memory rather than read
 			// back from the file.
 			retorno.Add("Arquivo",xmlNFe.InnerXml);

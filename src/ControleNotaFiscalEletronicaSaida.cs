@@ -977,9 +977,8 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 		{
 			get
 			{
-				string obsDados = NotaFiscal.Observacoes;
 				// Line breaks in the notes become single spaces, so "a" NewLine "b" becomes "a b".
-				return obsDados.Replace(Environment.NewLine, " ");
+				return NotaFiscal.Observacoes.Replace(Environment.NewLine, " ");
 			}
 		}
 

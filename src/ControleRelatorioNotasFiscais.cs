@@ -811,7 +811,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			Empresa empresa = new Empresa(telosPb);
 			// The current company code is read from the session's custom values, which must be a
 			// Hashtable holding the "EmpresaCorrente" key.
-			empresa.Codigo = ((System.Collections.Hashtable)Thread.Session.CustomValue)["EmpresaCorrente"].ToString();
+			empresa.Codigo = Thread.Session.CustomValue["EmpresaCorrente"].ToString();
 			empresa.Load();
 
 			ConfiguracaoVendas configuracaoVendas = new ConfiguracaoVendas(telosPb);
@@ -975,7 +975,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 														// A limit row applies when the quantity is at or
 														// above its lower bound and at or below its upper
 														// bound.
-														if (item.Quantidade >= (decimal)limite.LimiteInferior && item.Quantidade <= (decimal)limite.LimiteSuperior)
+														if (item.Quantidade >= limite.LimiteInferior && item.Quantidade <= limite.LimiteSuperior)
 														{
 															// Per-item commission is the rate times the item
 															// total less the apportioned freight, ICMS and IPI
@@ -1081,7 +1081,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 																	{
 																		foreach (Limite limite in limites)
 																		{
-																			if (item.Quantidade >= (decimal)limite.LimiteInferior && item.Quantidade <= (decimal)limite.LimiteSuperior)
+																			if (item.Quantidade >= limite.LimiteInferior && item.Quantidade <= limite.LimiteSuperior)
 																			{
 																				valorComissao += limite.PercComissao * (item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI));
 																			}
@@ -1167,7 +1167,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 																	{
 																		foreach (Limite limite in limites)
 																		{
-																			if (item.Quantidade >= (decimal)limite.LimiteInferior && item.Quantidade <= (decimal)limite.LimiteSuperior)
+																			if (item.Quantidade >= limite.LimiteInferior && item.Quantidade <= limite.LimiteSuperior)
 																			{
 																				valorComissao += limite.PercComissao * (item.ValorTotal - (item.ValorRateadoFrete + item.ValorICMS + item.ValorIPI));
 																			}
@@ -1537,7 +1537,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 			
 			DataRow rowPeriodo;
 			Empresa emp = new Empresa(telosPb);
-			emp.Codigo = ((System.Collections.Hashtable)Thread.Session.CustomValue)["EmpresaCorrente"].ToString();
+			emp.Codigo = Thread.Session.CustomValue["EmpresaCorrente"].ToString();
 			emp.Load();
 
 			rowPeriodo = dtPeriodo.NewRow();

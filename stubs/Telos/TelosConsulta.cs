@@ -194,8 +194,7 @@ namespace Telos.Server.Persistence
 				{
 					TelosConsulta interna = new TelosConsulta(this.parametros);
 					TelosCampoSelecionado selecionado = subconsulta.Selecionados.Count > 0 ? (TelosCampoSelecionado)subconsulta.Selecionados[0] : null;
-					string sql = interna.MontarSubconsulta(subconsulta, selecionado == null ? TelosMetaDef.Chave : selecionado.Campo);
-					return coluna + operadorLista + sql + ")";
+					return coluna + operadorLista + interna.MontarSubconsulta(subconsulta, selecionado == null ? TelosMetaDef.Chave : selecionado.Campo) + ")";
 				}
 				List<string> itens = new List<string>();
 				foreach (object item in (IEnumerable)condicao.Valor)
