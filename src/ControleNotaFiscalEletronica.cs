@@ -431,7 +431,7 @@ namespace PelsaZa.SGE.NotasFiscais.ControleSv
 		/// <param name="tpb">Manipulador da Persistência</param>
 		protected ControleNotaFiscalEletronica(TelosPersistenceBroker tpb): base(tpb)
 		{
-			// Files are written under the application's Bin\ArquivoEletronico folder, which must
+			// Files are written under the application's Bin/ArquivoEletronico folder, which must
 			// already exist, since Gerar does not create it.
 			ARQUIVO_ELETRONICO = string.Format("{0}Bin/ArquivoEletronico/", base.Thread.Session.Application.FullAppPath);
 		}
