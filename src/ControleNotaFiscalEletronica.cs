@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using System.Collections;
-using Telos.Context;
 using Telos.Server;
 using Telos.Server.Control;
 using Telos.Server.Persistence;
